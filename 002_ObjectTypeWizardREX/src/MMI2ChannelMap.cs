@@ -1,0 +1,50 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+
+namespace ObjectTypeWizardREX
+{
+	/// <summary>
+	/// Summary description for MMI2ChannelMap.
+	/// </summary>
+	public class MMI2ChannelMap
+	{
+		private Hashtable ht;
+
+		public MMI2ChannelMap()
+		{
+			ht = new Hashtable();
+		}
+
+		public void ProcessChannelMapFile(string filePath, string sIED, string sVersion)
+		{
+			ChannelXMLParser cxmlParser = new ChannelXMLParser();
+			cxmlParser.ProcessXML(filePath);
+			cxmlParser.ReadChannelMappings(sIED, sVersion, ref ht);
+		}
+
+		public void GetChannelBlockMapping(ushort channel, out string[] channelList)
+		{
+			// Returns null when the channel has no entry; the cast does not throw on null.
+			channelList = (string[])ht[channel];
+		}
+		
+		public void GetChannelBlockMappings(ushort[] channel, out string[] channelList)
+		{
+			ArrayList arrlist = new ArrayList();
+			foreach(ushort chnum in channel)
+			{
+				// A channel missing from the table gives null here, and the Length access below
+				// then throws.
+				string[] chlist = (string[])ht[chnum];
+				for (int ii = 0; ii < chlist.Length; ii ++)
+				{
+					// Block names are merged across channels in first-seen order with no repeats.
+					if (!arrlist.Contains(chlist[ii]))
+						arrlist.Add(chlist[ii]);
+				}
+			}
+			channelList = (string[])arrlist.ToArray(typeof(string));
+		}
+	}
+}
