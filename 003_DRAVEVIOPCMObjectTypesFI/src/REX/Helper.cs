@@ -3,9 +3,6 @@ using System.Windows.Forms;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMConfigurationWizard;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
-using DRAVEVIO.PCM.ObjectTypes.ObjectTypeCommonInterfaces;
-using DRAVEVIO.PCM.ObjectTypes.FI.REX521;
-using DRAVEVIO.PCM.LoggingUtilities;
 
 
 namespace DRAVEVIO.PCM.ObjectTypes.FI.REX

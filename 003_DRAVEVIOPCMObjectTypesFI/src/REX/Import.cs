@@ -13,7 +13,7 @@ using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.ObjectTypes.FI.REX;
 using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
-using REX521;
+using static DRAVEVIO.PCM.ObjectTypes.FI.REX521;
 using SCLFileGenerator;
 using MIMIC;
 
@@ -749,14 +749,14 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 		/// <returns></returns>
     private REXType GetREXType(string rType)
     {  
-      // Exact, case-sensitive match against the enum names. Anything else yields REX521_1A.
+      // Exact, case-sensitive match against the enum names. Anything else yields REX521_Basic_B01.
       Type rexTypeEnum = typeof(REXType);
 
       foreach(REXType rexType in Enum.GetValues(rexTypeEnum))
         if(rexType.ToString() == rType)
           return rexType;
 
-      return REXType.REX521_1A;
+      return REXType.REX521_Basic_B01;
     }
 
 		/// <summary>
