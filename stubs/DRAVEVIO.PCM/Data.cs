@@ -49,6 +49,8 @@ namespace DRAVEVIO.PCM.Data
         private Type type;
         private object defaultValue;
         private Attribute[] attributes = new Attribute[0];
+        private string displayName;
+        private string category = "";
 
         public PropertySpec(string name, Type type)
         {
@@ -77,6 +79,18 @@ namespace DRAVEVIO.PCM.Data
         {
             get { return defaultValue; }
             set { defaultValue = value; }
+        }
+
+        public string DisplayName
+        {
+            get { return displayName == null ? name : displayName; }
+            set { displayName = value; }
+        }
+
+        public string Category
+        {
+            get { return category; }
+            set { category = value; }
         }
 
         public Attribute[] Attributes
