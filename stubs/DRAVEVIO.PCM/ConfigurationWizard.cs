@@ -93,6 +93,11 @@ namespace DRAVEVIO.PCM.Communication
     /// </summary>
     public class PCMCommunicationWrapper
     {
+        /// <summary>
+        /// The simulated relay: a name=value file, set by the host program.
+        /// </summary>
+        public static string DeviceFile = "";
+
         public PCMParameterJobReadyEventHandler PCMParameterJobReadyEventHandler;
         public PCMParameterJobStatusEventHandler PCMParameterJobStatusEventHandler;
 
