@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using DRAVEVIO.PCM.PCMInterfaces;
@@ -36,13 +37,17 @@ namespace DRAVEVIO.PCM.PCMConfigurationWizard
     }
 }
 
+
 namespace DRAVEVIO.PCM.PCMConfigurationWizard
 {
     /// <summary>
-    /// The host's wizard dialog: shows the pages of the object type's wizard.
+    /// The host's wizard dialog: when it loads it takes the wizard from the object's type, hands it
+    /// this dialog and the object, and shows its pages from the first. Its wizard control raises
+    /// the button events with itself as sender; the dialog passes them on to the wizard.
     /// </summary>
     public class PCMConfigurationWizard : Crownwood.DotNetMagic.Forms.WizardDialog, IPCMConfigurationWizardControl
     {
+        private const int WM_PASTE = 0x0302;
         private IPCMNavigatorStructureObject nso;
 
         public event CancelEventHandler NextClick;
@@ -52,68 +57,131 @@ namespace DRAVEVIO.PCM.PCMConfigurationWizard
         public PCMConfigurationWizard(IPCMNavigatorStructureObject nso)
         {
             this.nso = nso;
+            Size = new Size(430, 460);
+            wizardControl.NextClick += new CancelEventHandler(wizardControl_NextClick);
+            wizardControl.BackClick += new CancelEventHandler(wizardControl_BackClick);
+            wizardControl.FinishClick += new EventHandler(wizardControl_FinishClick);
         }
 
-        public Status ShowFinishButton { get; set; }
-        public Status ShowNextButton { get; set; }
-        public Status EnableNextButton { get; set; }
-        public Status EnableBackButton { get; set; }
-        public bool AssignDefaultButton { get; set; }
-        public string Title { get { return Text; } set { Text = value; } }
-        public Image Picture { get; set; }
+        public Status ShowFinishButton { get { return wizardControl.ShowFinishButton; } set { wizardControl.ShowFinishButton = value; } }
+        public Status ShowNextButton { get { return wizardControl.ShowNextButton; } set { wizardControl.ShowNextButton = value; } }
+        public Status EnableNextButton { get { return wizardControl.EnableNextButton; } set { wizardControl.EnableNextButton = value; } }
+        public Status EnableBackButton { get { return wizardControl.EnableBackButton; } set { wizardControl.EnableBackButton = value; } }
+        public bool AssignDefaultButton { get { return wizardControl.AssignDefaultButton; } set { wizardControl.AssignDefaultButton = value; } }
+        public string Title { get { return wizardControl.Title; } set { wizardControl.Title = value; } }
+        public Image Picture { get { return wizardControl.Picture; } set { wizardControl.Picture = value; } }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            IPCMConfigurationWizardBroker broker = nso.PCMObjectType as IPCMConfigurationWizardBroker;
+            if (broker == null)
+                return;
+            IPCMConfigurationWizard wizard = broker.GetConfigurationWizard();
+            wizard.SetWizardControl(this);
+            wizard.SetTargetObject(nso);
+            // The window keeps the title the wizard gave for its object; the header follows the pages.
+            Text = Title;
+            wizardControl.WizardPages.AddRange(wizard.GetWizardPages());
+            if (wizardControl.SelectedIndex < 0)
+                wizardControl.SelectedIndex = 0;
+            wizardControl.ShowSelectedPage();
+        }
+
+        /// <summary>
+        /// Ctrl+V in a text box reaches the box as WM_PASTE, as it does on Windows; Mono's text box
+        /// pastes without sending the message.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            TextBoxBase box = Control.FromHandle(msg.HWnd) as TextBoxBase;
+            if (keyData == (Keys.Control | Keys.V) && box != null)
+            {
+                Message paste = Message.Create(msg.HWnd, WM_PASTE, IntPtr.Zero, IntPtr.Zero);
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { paste });
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        private void wizardControl_NextClick(object sender, CancelEventArgs e)
+        {
+            if (NextClick != null)
+                NextClick(sender, e);
+        }
+
+        private void wizardControl_BackClick(object sender, CancelEventArgs e)
+        {
+            if (BackClick != null)
+                BackClick(sender, e);
+        }
+
+        private void wizardControl_FinishClick(object sender, EventArgs e)
+        {
+            if (FinishClick != null)
+                FinishClick(sender, e);
+        }
     }
 }
 
 namespace DRAVEVIO.PCM.Communication
 {
+    using DRAVEVIO.PCM.Data;
     using DRAVEVIO.PCM.PCMConfigurationWizard;
-    using DRAVEVIO.PCM.PCMInterfaces.Communication;
 
     /// <summary>
-    /// The host's communication page: protocol and address of the object's parent.
+    /// The host's communication page: the protocol and address of the object's parent.
     /// </summary>
     public class CommunicationConfigWizard : IPCMConfigurationWizard
     {
+        private IPCMConfigurationWizardControl wizardControl;
+        private WizardPage page = new WizardPage();
+        private Label protocolLabel = new Label();
+        private Label addressLabel = new Label();
+
+        public CommunicationConfigWizard()
+        {
+            page.Name = "Communication";
+            page.CaptionTitle = "Communication";
+            page.SubTitle = "Protocol and address of the communication parent";
+            protocolLabel.SetBounds(16, 16, 360, 20);
+            addressLabel.SetBounds(16, 44, 360, 20);
+            page.Controls.AddRange(new Control[] { protocolLabel, addressLabel });
+            page.Visible = false;
+            page.Enter += new EventHandler(page_Enter);
+        }
+
         public void SetWizardControl(IPCMConfigurationWizardControl wizardControl)
         {
+            this.wizardControl = wizardControl;
         }
 
         public void SetTargetObject(IPCMNavigatorStructureObject nso)
         {
+            IPCMNavigatorStructureObject parent = nso.GetParent();
+            protocolLabel.Text = "Protocol: " + ParentValue(parent, "ProtocolName");
+            addressLabel.Text = "Address: " + ParentValue(parent, "IP");
         }
 
         public WizardPage[] GetWizardPages()
         {
-            return new WizardPage[0];
+            return new WizardPage[] { page };
         }
-    }
 
-    /// <summary>
-    /// Reads parameters from the relay.
-    /// </summary>
-    public class PCMCommunicationWrapper
-    {
+        private static string ParentValue(IPCMNavigatorStructureObject parent, string name)
+        {
+            if (parent == null || parent.Dso == null || !parent.Dso.HasProperty(name))
+                return "";
+            return Convert.ToString(parent.Dso.GetPropertyValue(name));
+        }
+
         /// <summary>
-        /// The simulated relay: a name=value file, set by the host program.
+        /// The page asks nothing more, so Back and Next stay open on it.
         /// </summary>
-        public static string DeviceFile = "";
-
-        public PCMParameterJobReadyEventHandler PCMParameterJobReadyEventHandler;
-        public PCMParameterJobStatusEventHandler PCMParameterJobStatusEventHandler;
-
-        public int RetryCount { get; set; }
-        public int RetryDelay { get; set; }
-
-        public void BeginSession(IPCMNavigatorStructureObject nso, string address, string client, string password)
+        private void page_Enter(object sender, EventArgs e)
         {
-        }
-
-        public void StartParameterReadJob(PCMParameterDescription[] descriptions, ParameterJobControl control)
-        {
-        }
-
-        public void EndSession()
-        {
+            wizardControl.EnableBackButton = Status.Yes;
+            wizardControl.EnableNextButton = Status.Yes;
         }
     }
 }
