@@ -1467,7 +1467,6 @@ namespace ObjectTypeWizardREX
 			ConfigurationRevisionInfoLabel.Text  = asConfigurationRevisionDescriptions[((ComboBox) sender).SelectedIndex];
 			ConfigurationRevisionTextBox.Text	= ConfigurationRevisionTextBox.Text.ToUpper();
 			CheckFieldValidity(OrderNumber.FieldType.ConfigurationRevision, ConfigurationRevisionCombo.Text);
-			RevisionCombo.SelectedItem = orderNumber.ConfigurationRevision;
 		}
 
 		private void FiederTerminalTypeCombo_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -2797,11 +2796,11 @@ namespace ObjectTypeWizardREX
 
             wizardXML = new WizardXML();
 
-            // Splitting on backslash and dropping the last two parts gives the path two levels up.
+            // Splitting on the directory separator and dropping the last two parts gives the path two levels up.
             string s = @"\";
             Char[] cs = s.ToCharArray();
             string[] pathParts = null;
-            pathParts = this.ConnectivityPackagePath.Split(cs);
+            pathParts = this.ConnectivityPackagePath.Split(Path.DirectorySeparatorChar);
 
             if (pathParts.Length > 0)
                 this.ConPackRootPath = string.Join(@"\", pathParts, 0, pathParts.Length - 2);
