@@ -153,7 +153,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         public PCMVerbCollection GetVerbs(IPCMNavigatorStructureObject nso)
         {
             // Under PCM600 and PCMFRAME the generate verb is hidden, and the wizard verb plus a
-            // hidden import verb are added. Other hosts get only the generate verb.
+            // hidden import verb are added. Other hosts get the generate verb. Every host gets the export verb.
             PCMVerbCollection verbList = new PCMVerbCollection();
 
             PCMVerb pv4 = new PCMVerb(resourceManager.GetString("generateConfiguration"));
@@ -163,6 +163,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 pv4.Visible = false; // REX Wizard not available in PCM600 environment
 
             verbList.Add(pv4);
+            PCMVerb pv6 = new PCMVerb(resourceManager.GetString("exportConfiguration"));
+            pv6.Click += new PCMVerbEventHandler(export_Click);
+            verbList.Add(pv6);
 
             if (nso.Kernel.ProductID == "PCM600" || nso.Kernel.ProductID == "PCMFRAME") // REX Wizard not available in PCM600 environment
             {

@@ -1,5 +1,5 @@
 // Stand-in for the host tool's data structure object: named property tables, a parent, and a
-// hook that the host's navigator object turns into the object type's PropertyChange call.
+// hook that the host's kernel turns into the object type's PropertyChange call. Not the host itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +41,7 @@ namespace DRAVEVIO.PCM.Data
         public DataStructureObject Parent
         {
             get { return parent; }
+            internal set { parent = value; }
         }
 
         public bool HasProperty(string name)
@@ -101,6 +102,11 @@ namespace DRAVEVIO.PCM.Data
                 return;
             tables[table] = new PropertyBag();
             tableNames.Add(table);
+            // A value set through the table (the property grid) is set on the object.
+            tables[table].SetValue += delegate(object sender, PropertySpecEventArgs e)
+            {
+                SetPropertyValue(e.Property.Name, table, e.Value);
+            };
         }
 
         public void CreatePropertySpec(PropertySpec spec, string table, object value)
