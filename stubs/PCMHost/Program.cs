@@ -324,8 +324,8 @@ namespace PCMHost
         }
 
         /// <summary>
-        /// The host's property pane on the IED's General table, modal. A changed value is printed,
-        /// and the pane is shown again as the host shows it.
+        /// The host's property pane on the IED's General table, in a modal window that Close (or
+        /// Escape) ends. A changed value is printed, and the pane is shown again as the host shows it.
         /// </summary>
         private void ShowGrid()
         {
@@ -339,9 +339,19 @@ namespace PCMHost
             grid.PropertyValueChanged += delegate(object sender, PropertyValueChangedEventArgs e)
             {
                 Console.WriteLine("grid: " + e.ChangedItem.PropertyDescriptor.Name + " = " + e.ChangedItem.Value + ", OrderNumber = " + ied.GetPropertyValue("OrderNumber"));
-                grid.SelectedObject = kernel.GetDisplayedPropertyTable(Ied);
+                form.BeginInvoke((MethodInvoker)delegate
+                {
+                    grid.SelectedObject = null;
+                    grid.SelectedObject = kernel.GetDisplayedPropertyTable(Ied);
+                });
             };
+            Button close = new Button();
+            close.Text = "Close";
+            close.Dock = DockStyle.Bottom;
+            close.DialogResult = DialogResult.Cancel;
+            form.CancelButton = close;
             form.Controls.Add(grid);
+            form.Controls.Add(close);
             form.ShowDialog();
             Console.WriteLine("grid closed");
         }
