@@ -130,11 +130,13 @@ namespace DRAVEVIO.PCM.Communication
     using DRAVEVIO.PCM.PCMConfigurationWizard;
 
     /// <summary>
-    /// The host's communication page: the protocol and address of the object's parent.
+    /// The host's communication page: the protocol and address of the object's parent. An object
+    /// with no communication parent (none with a protocol) gets no page.
     /// </summary>
     public class CommunicationConfigWizard : IPCMConfigurationWizard
     {
         private IPCMConfigurationWizardControl wizardControl;
+        private WizardPage[] pages = new WizardPage[0];
         private WizardPage page = new WizardPage();
         private Label protocolLabel = new Label();
         private Label addressLabel = new Label();
@@ -161,11 +163,12 @@ namespace DRAVEVIO.PCM.Communication
             IPCMNavigatorStructureObject parent = nso.GetParent();
             protocolLabel.Text = "Protocol: " + ParentValue(parent, "ProtocolName");
             addressLabel.Text = "Address: " + ParentValue(parent, "IP");
+            pages = ParentValue(parent, "ProtocolName") == "" ? new WizardPage[0] : new WizardPage[] { page };
         }
 
         public WizardPage[] GetWizardPages()
         {
-            return new WizardPage[] { page };
+            return pages;
         }
 
         private static string ParentValue(IPCMNavigatorStructureObject parent, string name)
