@@ -114,6 +114,24 @@ namespace REX521.Tests
 			Assert.Equal(message, string.Join("\n", wizard.Messages));
 		}
 
+		[Fact]
+		public void Job19_Generate_on_the_import_page_imports_the_configuration_of_the_order_code()
+		{
+			HostFixture host = new HostFixture();
+			WizardRun wizard = WizardRun.Open(host.Ied, run =>
+			{
+				run.ToOrderNumberPage(false);
+				run.Paste("Revision_TextBox", "REX521EMLGLM02GDE");
+				while (run.Page != "ImportARFile")
+					run.Click("Next >");
+				Assert.Equal("Generate M02 Revision E for PCM", run.Find<Label>("ImportPreConfigInfoLabel").Text);
+				run.Find<Button>("ImportConfigurationButton").PerformClick();
+			});
+			Assert.Empty(wizard.Messages);
+			Assert.Equal("REX521_Medium_M02", host["IEDType"].ToString());
+			Assert.Contains(host.Ied.GetChildren(), child => child.Caption == "NOC3LOW_D");
+		}
+
 		[Theory]
 		[InlineData("REX521EMLGLM02GDE", "REX521_Medium_M02", "L G L G DE")]
 		[InlineData("REX521GSLGSH05EFI", "REX521_High_Sensor_H05", "L G S E FI")]
