@@ -90,7 +90,9 @@ namespace PCMHost
 
             PCMNavigatorStructureObject parent = kernel.CreateObject(null, DataStructureObjectType.SerialSupportCard, null, protocol + " Subnetwork");
             parent.Dso.CreatePropertySpec(new PropertySpec("ProtocolName", typeof(string)), DataStructureObject.GeneralTable, protocol);
-            parent.Dso.CreatePropertySpec(new PropertySpec("IP", typeof(string)), DataStructureObject.GeneralTable, ip);
+            // --ip "" leaves the parent without an IP.
+            if (ip != "")
+                parent.Dso.CreatePropertySpec(new PropertySpec("IP", typeof(string)), DataStructureObject.GeneralTable, ip);
             ied = (DataStructureObject)kernel.CreateObject(parent, objectType.Type, objectType, objectType.Name).Dso;
             Console.WriteLine("{0}: {1} under {2} ({3}, {4}), active structure {5}", product, objectType.Name, parent.Caption, protocol, ip, structure);
         }
