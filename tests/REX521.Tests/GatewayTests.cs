@@ -81,6 +81,7 @@ namespace REX521.Tests
 				finally
 				{
 					gateway.Kill();
+					gateway.WaitForExit();
 				}
 			}
 			Assert.Equal(ip ? File.ReadAllText(Path.Combine(Gateway, "spazc40x.cid")) : "", Downloaded(host));
@@ -129,6 +130,7 @@ namespace REX521.Tests
 
 			public ScriptedGateway(string greeting, Dictionary<string, string> replies) : base(IPAddress.Loopback, 21)
 			{
+				Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 				Start();
 				new Thread(() => Serve(greeting, replies)) { IsBackground = true }.Start();
 			}
