@@ -37,7 +37,6 @@ namespace DRAVEVIO.PCM.PCMConfigurationWizard
     }
 }
 
-
 namespace DRAVEVIO.PCM.PCMConfigurationWizard
 {
     /// <summary>
@@ -126,7 +125,6 @@ namespace DRAVEVIO.PCM.PCMConfigurationWizard
 
 namespace DRAVEVIO.PCM.Communication
 {
-    using DRAVEVIO.PCM.Data;
     using DRAVEVIO.PCM.PCMConfigurationWizard;
 
     /// <summary>
