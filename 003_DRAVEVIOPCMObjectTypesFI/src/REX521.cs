@@ -2221,7 +2221,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             try
             {
                 path = nso.Kernel.GetObjectTypeDescriptorInstance(GetParentIEDNso(nso).PCMObjectType.Name).GetType().Assembly.Location.ToString();
-                path = path.Substring(0, path.LastIndexOf(@"\"));
+                path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
 
                 parameterPath = Path.Combine(path, "Parameters");
             }

@@ -206,9 +206,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                     // because preconfs[8] does not contain slot 31.
                     if ((revision == "E")|| (revision =="F")|| (revision == "G"))
                     {
-                        // GetPathFromFileName returns an empty string unless FBDir contains \LON
-                        // or \SPA. In that case an empty string is added to the list here, while
-                        // the parameter list still gets a full path.
+                        // GetPathFromFileName returns an empty string unless FBDir contains LON
+                        // or SPA after a directory separator. In that case an empty string is
+                        // added to the list here, while the parameter list still gets a full path.
                         functionsToBeReturned.Add(GetPathFromFileName("TOL3DEV_E.xml"));
                         paramDescFiles.Add(Path.Combine(paramsDir, "TOL3DEV_E.xml"));
                     }
@@ -714,15 +714,15 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 return null;
         }
         /// <summary>
-        /// Combines only when FBDir contains \LON or \SPA, compared case-insensitively. Otherwise
-        /// the result is an empty string.
+        /// Combines only when FBDir contains LON or SPA after a directory separator, compared
+        /// case-insensitively. Otherwise the result is an empty string.
         /// </summary>
         private string GetPathFromFileName(string fileName)
         {            
             string returnStr = "";
-            if (FBDir.ToUpper().LastIndexOf("\\LON") != -1)
+            if (FBDir.ToUpper().LastIndexOf(Path.DirectorySeparatorChar + "LON") != -1)
                 returnStr = Path.Combine(FBDir, fileName);
-            else if (FBDir.ToUpper().LastIndexOf("\\SPA") != -1)
+            else if (FBDir.ToUpper().LastIndexOf(Path.DirectorySeparatorChar + "SPA") != -1)
                 returnStr = Path.Combine(FBDir, fileName);
 
             return returnStr;
