@@ -1,5 +1,8 @@
-// Stand-in for the parameter setting tool's (PST) parameter and menu readers. Not the tool.
+// Stand-in for the parameter setting tool's (PST) parameter and menu readers. Not the tool: a
+// parameter is the Name element inside a commonSA:Parameter element of a parameter description
+// file, named through the resource manager given (the key itself without one).
 using System;
+using System.Collections;
 using System.Resources;
 using System.Xml;
 using DRAVEVIO.PCM.PCMInterfaces;
@@ -10,10 +13,18 @@ namespace PST
 {
     public class ParameterData : IParameterTypeData
     {
-        private string name = "";
+        private string cases;
+        private string key;
+        private string name;
 
         public ParameterData(string cases, string innerXml, ResourceManager resources)
         {
+            XmlDocument parameter = new XmlDocument();
+            parameter.LoadXml("<Parameter>" + innerXml + "</Parameter>");
+            XmlNode keyNode = parameter.DocumentElement.SelectSingleNode("*[local-name()='Name']");
+            this.cases = cases;
+            key = keyNode == null ? "" : keyNode.InnerText;
+            name = resources == null ? key : resources.GetString(key);
         }
 
         public ParameterData(string cases, string innerXml, ResourceManager resources, IPCMNavigatorStructureObject nso)
@@ -21,21 +32,44 @@ namespace PST
         {
         }
 
+        /// <summary>
+        /// The parameter's text from the resources; null when they lack its key.
+        /// </summary>
         public string Name { get { return name; } }
+
+        public string Key { get { return key; } }
+
+        public string Cases { get { return cases; } }
     }
 
     public class ParameterMenu : IParameterMenu
     {
         private string caption = "";
+        private ArrayList parameters = new ArrayList();
 
         public string Caption { get { return caption; } set { caption = value; } }
+
+        public ArrayList Parameters { get { return parameters; } }
     }
 
     public class MenuBuilder
     {
+        /// <summary>
+        /// One menu of the document's parameters. Its caption is the text of the root element's
+        /// caption key, "" when the document has none.
+        /// </summary>
         public IParameterMenu GetMenu(XmlDocument document, ResourceManager resources)
         {
-            return new ParameterMenu();
+            ParameterMenu menu = new ParameterMenu();
+            if (document.DocumentElement == null)
+                return menu;
+
+            string caption = document.DocumentElement.GetAttribute("caption");
+            if (caption != "")
+                menu.Caption = resources == null ? caption : resources.GetString(caption);
+            foreach (XmlElement parameter in document.SelectNodes("//*[local-name()='Parameter']"))
+                menu.Parameters.Add(new ParameterData(parameter.GetAttribute("cases"), parameter.InnerXml, resources));
+            return menu;
         }
     }
 }
