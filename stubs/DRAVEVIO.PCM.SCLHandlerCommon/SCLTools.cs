@@ -3,8 +3,6 @@
 // host kernel; export writes the IED object and its children back to a .cid.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
 using System.IO;
 using System.Xml;
 using DRAVEVIO.PCM.Data;
@@ -65,58 +63,18 @@ namespace DRAVEVIO.PCM.SCLHandlerCommon
         }
     }
 
-    /// <summary>
-    /// The host's descriptor of the logical devices and nodes that an import makes.
-    /// </summary>
-    public class SCLObjectType : IPCMObjectType
-    {
-        private DataStructureObjectType type;
-
-        public SCLObjectType(DataStructureObjectType type)
-        {
-            this.type = type;
-        }
-
-        public void Initialize(IPCMKernel kernel) { }
-        public string Name { get { return type.ToString(); } }
-        public string Caption { get { return type.ToString(); } }
-        public string Description { get { return ""; } }
-        public string Group { get { return ""; } }
-        public Image Icon { get { return null; } }
-        public bool Visible { get { return true; } }
-        public string[] DataServers { get { return null; } }
-        public string[] ObjectTools { get { return null; } }
-        public DataStructureObjectType Type { get { return type; } }
-        public bool ParentControlByTypeEnabled { get { return false; } }
-        public bool ParentControlByNameEnabled { get { return false; } }
-        public PropertyDescriptorCollection GetProperties(IPCMNavigatorStructureObject nso) { return PropertyDescriptorCollection.Empty; }
-        public PCMVerbCollection GetVerbs(IPCMNavigatorStructureObject nso) { return new PCMVerbCollection(); }
-        public string GetMemberObjectType(IPCMNavigatorStructureObject nso) { return Name; }
-        public DataStructureObjectType[] GetAcceptedParentsByType(DataStructureType dst) { return null; }
-        public string[] GetAcceptedParentsByName(DataStructureType dst) { return null; }
-        public void ObjectCaptionChange(IPCMNavigatorStructureObject selectedNso, string currentCaption, string newCaption) { }
-        public void PropertyChange(string tableName, string propertyName, object oldPropertyValue, object newPropertyValue, IPCMNavigatorStructureObject selectedNso) { }
-        public void ObjectDelete(IPCMNavigatorStructureObject parentNso, IPCMNavigatorStructureObject sentencedToDeathNso, HookPhase phase) { }
-        public void ObjectCreate(IPCMNavigatorStructureObject parentNso, IPCMNavigatorStructureObject newNso, HookPhase phase) { }
-        public void ObjectCopy(IPCMNavigatorStructureObject sourceNso, IPCMNavigatorStructureObject newParentNso, IPCMNavigatorStructureObject newNso, HookPhase phase) { }
-        public void ObjectMove(IPCMNavigatorStructureObject toBeMovedNso, IPCMNavigatorStructureObject sourceParentNso, IPCMNavigatorStructureObject targetParentNso, HookPhase phase) { }
-        public void ObjectInsert(IPCMNavigatorStructureObject toBeMovedNso, IPCMNavigatorStructureObject sourceParentNso, IPCMNavigatorStructureObject targetParentNso, HookPhase phase) { }
-        public void InitializePropertyAttributes(IDataStructureObject dso, IPCMObjectType objectType) { }
-    }
-
     internal static class SCLFile
     {
         private const string SCL_NAMESPACE = "http://www.iec.ch/61850/2003/SCL";
         private const string PARAMETER_TABLE = "DRAVEVIOParameterDataPropertyTable";
-        private static SCLObjectType logicalDevice = new SCLObjectType(DataStructureObjectType.LogicalDevice);
-        private static SCLObjectType logicalNode = new SCLObjectType(DataStructureObjectType.LogicalNode);
+        private const string SCL_TABLE = "SCL";
 
         /// <summary>
         /// Replaces the object's children by the LDevices, each with its LNs, of the IED named
         /// (without a name: named as the object, else the first), and sets the object's
-        /// SCLIedType to the IED's type. A device named NOC3LOW_D gets FunctionID NOC3LOW and
-        /// FunctionRevision D in its General table, its nodes the same in
-        /// DRAVEVIOParameterDataPropertyTable and their SCL attributes in General.
+        /// SCLIedType to the IED's type. A device named NOC3LOW_D and its nodes get FunctionID
+        /// NOC3LOW and FunctionRevision D in their General and DRAVEVIOParameterDataPropertyTable
+        /// tables; a node keeps its SCL attributes in its SCL table.
         /// </summary>
         public static void Import(IPCMNavigatorStructureObject nso, string sclFileName, string iedName)
         {
@@ -137,14 +95,14 @@ namespace DRAVEVIO.PCM.SCLHandlerCommon
             RemoveChildren(kernel, parent);
             foreach (XmlElement device in ied.GetElementsByTagName("LDevice", SCL_NAMESPACE))
             {
-                PCMNavigatorStructureObject deviceNso = kernel.CreateObject(parent, DataStructureObjectType.LogicalDevice, logicalDevice, device.GetAttribute("inst"));
-                SetFunction(deviceNso, device.GetAttribute("inst"), DataStructureObject.GeneralTable);
+                PCMNavigatorStructureObject deviceNso = kernel.CreateObject(parent, DataStructureObjectType.LogicalDevice, null, device.GetAttribute("inst"));
+                SetFunction(deviceNso, device.GetAttribute("inst"));
                 foreach (XmlElement node in device.GetElementsByTagName("LN", SCL_NAMESPACE))
                 {
-                    PCMNavigatorStructureObject nodeNso = kernel.CreateObject(deviceNso, DataStructureObjectType.LogicalNode, logicalNode, node.GetAttribute("prefix") + node.GetAttribute("lnClass") + node.GetAttribute("inst"));
-                    SetFunction(nodeNso, device.GetAttribute("inst"), PARAMETER_TABLE);
+                    PCMNavigatorStructureObject nodeNso = kernel.CreateObject(deviceNso, DataStructureObjectType.LogicalNode, null, node.GetAttribute("prefix") + node.GetAttribute("lnClass") + node.GetAttribute("inst"));
+                    SetFunction(nodeNso, device.GetAttribute("inst"));
                     foreach (XmlAttribute attribute in node.Attributes)
-                        SetProperty(nodeNso.Dso, attribute.Name, DataStructureObject.GeneralTable, attribute.Value);
+                        SetProperty(nodeNso.Dso, attribute.Name, SCL_TABLE, attribute.Value);
                 }
             }
             SetProperty(nso.Dso, "SCLIedType", DataStructureObject.GeneralTable, ied.GetAttribute("type"));
@@ -166,18 +124,21 @@ namespace DRAVEVIO.PCM.SCLHandlerCommon
                 foreach (PCMNavigatorStructureObject nodeNso in deviceNso.GetChildren())
                 {
                     XmlElement node = AddElement(device, "LN", null, null);
-                    foreach (PropertySpec ps in nodeNso.Dso.GetPropertyTable().Properties)
-                        node.SetAttribute(ps.Name, (string)nodeNso.Dso.GetPropertyValue(ps.Name));
+                    foreach (PropertySpec ps in nodeNso.Dso.GetPropertyTable(SCL_TABLE).Properties)
+                        node.SetAttribute(ps.Name, (string)nodeNso.Dso.GetPropertyValue(ps.Name, SCL_TABLE));
                 }
             }
             return scl;
         }
 
-        private static void SetFunction(PCMNavigatorStructureObject nso, string name, string table)
+        private static void SetFunction(PCMNavigatorStructureObject nso, string name)
         {
             int separator = name.LastIndexOf('_');
-            SetProperty(nso.Dso, "FunctionID", table, separator < 0 ? name : name.Substring(0, separator));
-            SetProperty(nso.Dso, "FunctionRevision", table, separator < 0 ? "" : name.Substring(separator + 1));
+            foreach (string table in new string[] { DataStructureObject.GeneralTable, PARAMETER_TABLE })
+            {
+                SetProperty(nso.Dso, "FunctionID", table, separator < 0 ? name : name.Substring(0, separator));
+                SetProperty(nso.Dso, "FunctionRevision", table, separator < 0 ? "" : name.Substring(separator + 1));
+            }
         }
 
         private static void SetProperty(IDataStructureObject dso, string name, string table, string value)

@@ -70,8 +70,7 @@ namespace MIMIC
                 foreach (DictionaryEntry attribute in attributes)
                     if ((string)attribute.Key != "name")
                         equipment.SetAttribute((string)attribute.Key, (string)attribute.Value);
-                equipment.SetAttribute("x", COORDINATES_NAMESPACE, o[3].ToString());
-                equipment.SetAttribute("y", COORDINATES_NAMESPACE, o[4].ToString());
+                SetCoordinates(equipment, o[3], o[4]);
                 foreach (string node in (ArrayList)o[5])
                 {
                     AddElement(equipment, "Terminal", "cNodeName", node).SetAttribute("connectivityNode", name + "/VL1/Bay1/" + node);
@@ -92,12 +91,17 @@ namespace MIMIC
             foreach (object[] s in symbols)
             {
                 XmlElement symbol = AddElement(bay, "Private", "type", "MIMIC-" + s[0]);
-                symbol.SetAttribute("x", COORDINATES_NAMESPACE, s[1].ToString());
-                symbol.SetAttribute("y", COORDINATES_NAMESPACE, s[2].ToString());
+                SetCoordinates(symbol, s[1], s[2]);
                 symbol.SetAttribute("cNodeName", (string)s[3]);
                 symbol.SetAttribute("direction", s[4].ToString());
             }
             return substation;
+        }
+
+        private static void SetCoordinates(XmlElement element, object x, object y)
+        {
+            element.Attributes.Append(element.OwnerDocument.CreateAttribute("sxy", "x", COORDINATES_NAMESPACE)).Value = x.ToString();
+            element.Attributes.Append(element.OwnerDocument.CreateAttribute("sxy", "y", COORDINATES_NAMESPACE)).Value = y.ToString();
         }
 
         private static XmlElement AddElement(XmlElement parent, string name, string attribute, string value)
