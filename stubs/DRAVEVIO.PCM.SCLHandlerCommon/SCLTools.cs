@@ -58,6 +58,7 @@ namespace DRAVEVIO.PCM.SCLHandlerCommon
         public void ExportSCL(IPCMNavigatorStructureObject nso)
         {
             string fileName = Path.Combine(nso.Kernel.PCMDataLocation, nso.Caption + ".cid");
+            Directory.CreateDirectory(nso.Kernel.PCMDataLocation);
             SCLFile.Export((PCMNavigatorStructureObject)nso).Save(fileName);
             PCMOutputWindow.Current.OutputText("SCL exported: " + fileName);
         }
