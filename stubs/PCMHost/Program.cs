@@ -232,12 +232,18 @@ namespace PCMHost
             Console.WriteLine("no verb " + text);
         }
 
+        /// <summary>
+        /// The objects under the IED, each under its own parent, indented.
+        /// </summary>
         private void ShowChildren()
         {
             List<PCMNavigatorStructureObject> children = Descendants((PCMNavigatorStructureObject)Ied);
             foreach (PCMNavigatorStructureObject child in children)
-                Console.WriteLine("{0} ({1}) FunctionID={2} FunctionRevision={3}", child.Caption, child.Dso.DataStructureObjectType,
+            {
+                string indent = child.GetParent() == Ied ? "" : "  ";
+                Console.WriteLine("{0}{1} ({2}) FunctionID={3} FunctionRevision={4}", indent, child.Caption, child.Dso.DataStructureObjectType,
                     Value(child.Dso, "FunctionID"), Value(child.Dso, "FunctionRevision"));
+            }
             Console.WriteLine(children.Count + " children");
         }
 
@@ -356,12 +362,21 @@ namespace PCMHost
             Console.WriteLine("grid closed");
         }
 
-        private PCMNavigatorStructureObject FindChild(string caption)
+        /// <summary>
+        /// A child of the IED by caption, or one further down by its path of captions ("LD/LN").
+        /// </summary>
+        private PCMNavigatorStructureObject FindChild(string path)
         {
-            foreach (PCMNavigatorStructureObject child in Descendants((PCMNavigatorStructureObject)Ied))
-                if (child.Caption == caption)
-                    return child;
-            throw new ArgumentException("no child " + caption + " under " + Ied.Caption);
+            PCMNavigatorStructureObject found = (PCMNavigatorStructureObject)Ied;
+            string[] captions = path.Split('/');
+            for (int i = 0; i < captions.Length && found != null; i++)
+            {
+                List<PCMNavigatorStructureObject> candidates = captions.Length == 1 ? Descendants(found) : found.GetChildren();
+                found = candidates.Find(delegate(PCMNavigatorStructureObject nso) { return nso.Caption == captions[i]; });
+            }
+            if (found == null)
+                throw new ArgumentException("no child " + path + " under " + Ied.Caption);
+            return found;
         }
 
         private static List<PCMNavigatorStructureObject> Descendants(PCMNavigatorStructureObject nso)
@@ -375,9 +390,15 @@ namespace PCMHost
             return found;
         }
 
+        /// <summary>
+        /// The property's value from the first table that has it.
+        /// </summary>
         private static object Value(IDataStructureObject dso, string name)
         {
-            return dso.HasProperty(name) ? dso.GetPropertyValue(name) : "-";
+            foreach (string table in dso.GetPropertyTableNames())
+                if (dso.HasProperty(name, table))
+                    return dso.GetPropertyValue(name, table);
+            return "-";
         }
 
         private static string Names(IParameterTypeData[] parameters)
