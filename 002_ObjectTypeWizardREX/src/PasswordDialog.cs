@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Resources;
 using System.Reflection;

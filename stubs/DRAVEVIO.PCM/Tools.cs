@@ -1,8 +1,5 @@
 // Stand-in for the host tool's tool and parameter interfaces (DRAVEVIO.PCM.PCMInterfaces.Tools.*
 // and Data.ParameterDataServer). Not the host itself.
-using System;
-using System.Collections;
-using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.PST;
 
 namespace DRAVEVIO.PCM.PCMInterfaces.Tools

@@ -1,7 +1,6 @@
 // Stand-in for the parameter setting tool's (PST) parameter and menu readers. Not the tool: a
 // parameter is the Name element inside a commonSA:Parameter element of a parameter description
 // file, named through the resource manager given (the key itself without one).
-using System;
 using System.Collections;
 using System.Resources;
 using System.Xml;

@@ -1,7 +1,6 @@
 // Stand-in for the host's SCL file generator. Not the generator: it writes the header, the
 // decoder's Substation and one IED with one LDevice per function block file name, taking the
 // LN elements that the files hold.
-using System;
 using System.Collections;
 using System.IO;
 using System.Xml;

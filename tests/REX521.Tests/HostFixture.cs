@@ -4,7 +4,6 @@ using System.IO;
 using DRAVEVIO.PCM.Data;
 using DRAVEVIO.PCM.Data.EnumTypes;
 using DRAVEVIO.PCM.Host;
-using DRAVEVIO.PCM.ObjectTypes.FI;
 using REX521Type = DRAVEVIO.PCM.ObjectTypes.FI.REX521;
 using DRAVEVIO.PCM.SCLHandlerCommon;
 

@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using DRAVEVIO.PCM.Data.EnumTypes;
 using DRAVEVIO.PCM.Host;
-using DRAVEVIO.PCM.ObjectTypes.FI;
 using REX521Type = DRAVEVIO.PCM.ObjectTypes.FI.REX521;
 using DRAVEVIO.PCM.PCMInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.Communication;
 using Xunit;
 
 namespace REX521.Tests
