@@ -21,7 +21,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 		/// </summary>
 		public bool finished = false;
 
-		private string protocol;
 		private string iedType;
 		private string iedRevision;
 		private ResourceManager resourceManager;
@@ -35,9 +34,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 		private Button OkButton;
 		private Button CancelButton_;
 
+		/// <summary>
+		/// Takes the files from the package root's Communication/&lt;protocol&gt; and Parameters
+		/// folders; the type may carry its REX521_ prefix. Not shown, it finishes at once.
+		/// </summary>
 		public ImportWiz(string protocol, string iedType, string iedRevision, bool showWizard, ResourceManager resourceManager)
 		{
-			this.protocol = protocol;
 			this.iedType = iedType.StartsWith(TYPE_PREFIX) ? iedType.Substring(TYPE_PREFIX.Length) : iedType;
 			this.iedRevision = iedRevision;
 			this.resourceManager = resourceManager;
@@ -53,6 +55,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 				Finish();
 		}
 
+		/// <summary>
+		/// The chosen type without its REX521_ prefix, e.g. Basic_B01.
+		/// </summary>
 		public string GetIEDType()
 		{
 			return iedType;
@@ -63,11 +68,17 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 			return iedRevision;
 		}
 
+		/// <summary>
+		/// The function block description files of the chosen type and revision.
+		/// </summary>
 		public ArrayList GetFunctionblocks()
 		{
 			return functionblocks;
 		}
 
+		/// <summary>
+		/// The parameter description files that go with GetFunctionblocks.
+		/// </summary>
 		public ArrayList GetParamDescriptions()
 		{
 			return configurations.GetParameterDescriptions();
