@@ -15,28 +15,19 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Communication
     public delegate void PCMParameterJobReadyEventHandler(ParameterJobStatus status, PCMParameterDescription[] description);
     public delegate void PCMParameterJobStatusEventHandler(ParameterJobStatus status, PCMParameterDescription[] description, int count, int totalCount);
 
+    /// <summary>
+    /// A protocol the type supports; the host reads its name only.
+    /// </summary>
     public class PCMProtocolDefinition
     {
         private string name;
-        private int maxPacket;
-        private string version;
-        private FileTransferType fileTransfer;
-        private ParameterAccessType parameterAccess;
 
         public PCMProtocolDefinition(string name, int maxPacket, string version, FileTransferType fileTransfer, ParameterAccessType parameterAccess)
         {
             this.name = name;
-            this.maxPacket = maxPacket;
-            this.version = version;
-            this.fileTransfer = fileTransfer;
-            this.parameterAccess = parameterAccess;
         }
 
         public string Name { get { return name; } }
-        public int MaxPacket { get { return maxPacket; } }
-        public string Version { get { return version; } }
-        public FileTransferType FileTransfer { get { return fileTransfer; } }
-        public ParameterAccessType ParameterAccess { get { return parameterAccess; } }
     }
 
     public interface IPCMCommunicationMode

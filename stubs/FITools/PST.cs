@@ -12,8 +12,6 @@ namespace PST
 {
     public class ParameterData : IParameterTypeData
     {
-        private string cases;
-        private string key;
         private string name;
 
         public ParameterData(string cases, string innerXml, ResourceManager resources)
@@ -21,8 +19,7 @@ namespace PST
             XmlDocument parameter = new XmlDocument();
             parameter.LoadXml("<Parameter>" + innerXml + "</Parameter>");
             XmlNode keyNode = parameter.DocumentElement.SelectSingleNode("*[local-name()='Name']");
-            this.cases = cases;
-            key = keyNode == null ? "" : keyNode.InnerText;
+            string key = keyNode == null ? "" : keyNode.InnerText;
             name = resources == null ? key : resources.GetString(key);
         }
 
@@ -35,10 +32,6 @@ namespace PST
         /// The parameter's text from the resources; null when they lack its key.
         /// </summary>
         public string Name { get { return name; } }
-
-        public string Key { get { return key; } }
-
-        public string Cases { get { return cases; } }
     }
 
     public class ParameterMenu : IParameterMenu
