@@ -168,7 +168,7 @@ namespace REX521.Tests
 			PCMNavigatorStructureObject child = host.AddChild(function, function == "NOC3LOW" ? "D" : "E");
 			int from = PCMOutputWindow.Current.Lines.Count;
 			Assert.Equal(parameters, Names(host.ObjectType.GetParameters(child)));
-			Assert.Contains(message, Lines(from));
+			Assert.Contains(message, HostFixture.Lines(from));
 		}
 
 		[Theory]
@@ -181,7 +181,7 @@ namespace REX521.Tests
 			Hashtable events = host.ObjectType.GetCommunicationEventDescriptions(new CultureInfo(culture), standard);
 			Hashtable parameters = host.ObjectType.GetParameterDescriptions(new CultureInfo(culture), standard);
 			Assert.Equal(event1E3 + " " + parameter + " 210", events["1E3"] + " " + parameters["NOC3LOW_D.Operation"] + " " + parameters.Count);
-			Assert.Equal(message, Lines(from).Split('\n').FirstOrDefault(l => l.Contains("(" + culture + ")")) == null ? "" : message);
+			Assert.Equal(message, HostFixture.Lines(from).Split('\n').FirstOrDefault(l => l.Contains("(" + culture + ")")) == null ? "" : message);
 			Assert.Equal("en-US", string.Join(" ", host.ObjectType.GetSupportedCultures().Cast<CultureInfo>().Select(c => c.Name)));
 		}
 
@@ -445,11 +445,6 @@ namespace REX521.Tests
 		private static PCMNavigatorStructureObject Child(HostFixture host, string caption)
 		{
 			return Descendants(host.Ied).First(c => c.Caption == caption);
-		}
-
-		private static string Lines(int from)
-		{
-			return string.Join("\n", PCMOutputWindow.Current.Lines.Skip(from));
 		}
 
 		private static string Names(IParameterTypeData[] parameters)

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using DRAVEVIO.PCM.Data;
 using DRAVEVIO.PCM.Data.EnumTypes;
 using DRAVEVIO.PCM.Host;
@@ -38,6 +39,14 @@ namespace REX521.Tests
 		{
 			get { return Ied.Dso.GetPropertyValue(name); }
 			set { Ied.Dso.SetPropertyValue(name, value); }
+		}
+
+		/// <summary>
+		/// The host's output pane from line number from on.
+		/// </summary>
+		public static string Lines(int from)
+		{
+			return string.Join("\n", PCMOutputWindow.Current.Lines.Skip(from));
 		}
 
 		/// <summary>

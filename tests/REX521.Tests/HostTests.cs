@@ -20,11 +20,6 @@ namespace REX521.Tests
 	{
 		private static readonly string[] Derived = { "IEDType", "PowerSupply", "OpticalConnector", "RearCommunication", "ConfigurationRevision", "DisplayLanguage" };
 
-		private static string Lines(int from)
-		{
-			return string.Join("\n", PCMOutputWindow.Current.Lines.Skip(from));
-		}
-
 		[Theory]
 		[InlineData(DataStructureType.LogicalStructure, "AuxiliaryStructure SubstationAutomationSystem IED", "LNWizard")]
 		[InlineData(DataStructureType.PhysicalCommunicationStructure, "SerialSupportCard", "PST DRHToolPCM600 Signal Monitoring")]
@@ -86,7 +81,7 @@ namespace REX521.Tests
 			host["IEDType"] = "NoSuchType";
 			Assert.Equal(REX521Type.REXType.REX521_Basic_B01, host["IEDType"]);
 			Assert.Equal("REX521GBHPSB01EFI", host["OrderNumber"]);
-			Assert.Contains("NoSuchType is not a valid value", Lines(from));
+			Assert.Contains("NoSuchType is not a valid value", HostFixture.Lines(from));
 		}
 
 		/// <summary>
@@ -123,7 +118,7 @@ namespace REX521.Tests
 			HostFixture host = new HostFixture();
 			int from = PCMOutputWindow.Current.Lines.Count;
 			host["OrderNumber"] = code;
-			Assert.Contains("The order code is invalid.", Lines(from));
+			Assert.Contains("The order code is invalid.", HostFixture.Lines(from));
 			Assert.Equal("REX521_Basic_B01 H P S E FI", string.Join(" ", Derived.Select(n => host[n])));
 			host["PowerSupply"] = REX521Type.PowerSupplyEnum.L;
 			Assert.Equal(afterPowerSupply, host["OrderNumber"]);
