@@ -1,4 +1,4 @@
-// The example for job 23: the function blocks behind an MMI file's channels.
+// The example of the library calls: the function blocks behind an MMI file's channels.
 // Reads the MMI file with ObjectTypeWizardREX.MMIParser.ReadParameters, the channel map file with
 // MMI2ChannelMap.ProcessChannelMapFile, and prints the block names of each channel.
 // Usage: mono MMIExample.exe MMIFILE CHANNELMAPFILE [IED [VERSION]]  (IED REX521, VERSION G by default)

@@ -573,7 +573,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
       {
         try
         {
-          // Unknown type names fall back to REX521_1A.
+          // Unknown type names fall back to REX521_Basic_B01.
           nso.Dso.SetPropertyValue("IEDType", "General", GetREXType(iedType));
 
 					SetRevision(nso, iedType, iedRevision);
