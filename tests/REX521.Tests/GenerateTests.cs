@@ -186,26 +186,24 @@ namespace REX521.Tests
 		}
 
 		/// <summary>
-		/// A manual comes from the user's language folder, else from Documents/EN/IEC.
+		/// A manual comes from the user's language folder, else from the shipped Documents/EN/IEC.
 		/// </summary>
 		[Fact]
 		public void Job11_manuals_from_the_language_folder_or_EN_IEC()
 		{
-			string documents = Path.Combine(Root, "Documents");
-			Directory.CreateDirectory(Path.Combine(documents, "EN", "IEC"));
-			Directory.CreateDirectory(Path.Combine(documents, "de", "IEC"));
+			string german = Path.Combine(Root, "Documents", "de");
+			Directory.CreateDirectory(Path.Combine(german, "IEC"));
 			try
 			{
-				foreach (string file in new[] { "EN/IEC/FI_ConnPack_REX521.pdf", "EN/IEC/REX521confENh.pdf", "EN/IEC/REX521techENg.pdf", "de/IEC/REX521techENg.pdf" })
-					File.WriteAllText(Path.Combine(documents, file), "");
+				File.WriteAllText(Path.Combine(german, "IEC", "REX521techENg.pdf"), "");
 				HostFixture host = new HostFixture();
 				host.Kernel.RegisterTool("UMS", new PCMUserManagement(new CultureInfo("de-DE")));
-				Assert.Equal("User's guide EN, Configuration guide EN, Technical reference manual de",
+				Assert.Equal("User's guide EN, Configuration guide EN, Installation manual EN, Operator's manual EN, Technical reference manual de",
 					string.Join(", ", host.ObjectType.GetDocumentVerbs(host.Ied).Cast<PCMDocumentVerb>().Select(v => v.Text + " " + Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(v.FileName))))));
 			}
 			finally
 			{
-				Directory.Delete(documents, true);
+				Directory.Delete(german, true);
 			}
 		}
 
