@@ -58,6 +58,30 @@ namespace REX521.Tests
 		}
 
 		/// <summary>
+		/// A mapping without the type's diagram, and no binary diagram for it: the configuration is
+		/// generated without a single line diagram, not canceled.
+		/// </summary>
+		[Fact]
+		public void Job6_without_a_diagram_for_the_type_generates_without_one()
+		{
+			string mapping = Path.Combine(Root, "Single Line Diagrams", "REX521SLD.xml");
+			string shipped = File.ReadAllText(mapping);
+			File.WriteAllText(mapping, "<SLDMapping/>");
+			try
+			{
+				HostFixture host = new HostFixture();
+				Assert.Equal(new[] { "Import" }, Answering(() => Do(host, "Generate configuration"), Pick("High_H05", "G"), Answer(DialogResult.OK)));
+				string cid = File.ReadAllText(Path.Combine(host.Kernel.PCMDataLocation, "FIConPackImportedCID", "REX521_Spa.cid"));
+				Assert.DoesNotContain("<ConductingEquipment", cid);
+				Assert.Contains("<LDevice inst=\"TOL3DEV_E\">", cid);
+			}
+			finally
+			{
+				File.WriteAllText(mapping, shipped);
+			}
+		}
+
+		/// <summary>
 		/// No protocol, or one without descriptions, asks and falls back to Spa; the .cid is still
 		/// named after the protocol.
 		/// </summary>

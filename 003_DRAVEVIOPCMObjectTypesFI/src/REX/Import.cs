@@ -429,8 +429,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 						// Without the XML mapping, the first file whose name starts with the last
 						// three characters of iedType is used, compared case-insensitively. For
 						// iedType "ABCD" the prefix is "BCD". iedType must be longer than three
-						// characters for this search.
-						if (bestSource == "" && iedType.Length > 3)
+						// characters for this search, and the folder must be there.
+						if (bestSource == "" && iedType.Length > 3 && sldPath != "")
 						{
 							foreach (string file in Directory.GetFiles( sldPath ))
 							{
@@ -505,11 +505,15 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 PCMToolMessage msg = new PCMToolMessage( "SLD decoder failed in SCL file generation. Trying without decoder.", Category.General );
 								xmlDoc = sclGen.CreateSCLFile(existingFuncBlocksArray, new string[0], "HeaderID", navObj.Caption, "REX521_" + iedType, "", "", navObj.PCMObjectType.Name, false, false, SCL_VERSION, GetSupportedSCLShemaVersion());	
 							}
-
-              // The stream is closed only after generation, because the decoder reads from it.
-              blockDec = null;
-              dataStream.Close();
-              dataStream = null;
+							finally
+							{
+                // The stream is closed only after generation, because the decoder reads from it;
+                // it is null when neither the mapping nor a binary file gave a decoder.
+                blockDec = null;
+                if (dataStream != null)
+                  dataStream.Close();
+                dataStream = null;
+							}
 						}
             else
 							xmlDoc = sclGen.CreateSCLFile(existingFuncBlocksArray, new string[0], "HeaderID", navObj.Caption, "REX521_" + iedType, "", "", navObj.PCMObjectType.Name,false,false, SCL_VERSION, GetSupportedSCLShemaVersion());	
@@ -1216,12 +1220,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
         string path = Path.Combine(GetConPackRootDirectory(), PATH_SLD);
         path = Path.Combine(path, "Language Support");
         // Resource folder is "Language Support\<language or EN>\<standard or IEC>".
-        if (File.Exists(Path.Combine(path, this.GetLanguage(nso))))
+        if (Directory.Exists(Path.Combine(path, this.GetLanguage(nso))))
           path = Path.Combine(path, this.GetLanguage(nso));
         else
           path = Path.Combine(path, "EN");
 
-        if (File.Exists(Path.Combine(path, this.GetStandard(nso))))
+        if (Directory.Exists(Path.Combine(path, this.GetStandard(nso))))
           path = Path.Combine(path, this.GetStandard(nso));
         else
           path = Path.Combine(path, "IEC");
