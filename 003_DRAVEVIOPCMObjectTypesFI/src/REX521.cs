@@ -1301,8 +1301,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
         /// <summary>
         /// Builds an order code in which only the token at pos comes from replace and every other
-        /// position comes from current. current may be at most 17 characters, because each of its
-        /// characters indexes the 17-character template. A shorter current leaves the tail as 'X'.
+        /// position comes from current. Characters of current past the 17-character template are
+        /// dropped. A shorter current leaves the tail as 'X'.
         /// Example: buildOrderNumber("REX521GBHPSB01EFI", "L", 8) starts from "XXXXXXXXLXXXXXXXX"
         /// and returns "REX521GBLPSB01EFI".
         /// </summary>
@@ -1316,7 +1316,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             {
                 // Only template positions that still hold 'X' are filled from current. An 'X'
                 // inside replace is therefore also taken from current.
-                if (origValue[counter] == 'X')
+                if (counter < origValue.Length && origValue[counter] == 'X')
                     origValue[counter] = c;
                 counter = counter + 1;
             }
@@ -2376,7 +2376,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     new PCMToolMessage(resourceManager.GetString("standardNotSupported") + ": " + GetLanguage() + ". " + resourceManager.GetString("defaulting"),
                         Category.ParameterError, "", nso.Caption);
-                    resourcePath = resourcePath = Path.Combine(resourcePath, "IEC");
+                    resourcePath = Path.Combine(Path.GetDirectoryName(resourcePath), "IEC");
                 }
 
                 // Both the XML file and the .resources file must exist. Otherwise an invalidPath
@@ -2400,20 +2400,26 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     // Read in all parameters from the schema file.
                     ArrayList parameters = new ArrayList();
 
-                    while (xmlReader.Read())
+                    try
                     {
-                        // Only start elements named commonSA:Parameter are taken. ReadInnerXml
-                        // consumes the whole element, so its child nodes are not visited again by
-                        // Read.
-                        if (xmlReader.Prefix.Equals("commonSA") && xmlReader.LocalName.Equals("Parameter") && (xmlReader.NodeType != XmlNodeType.EndElement))
+                        while (xmlReader.Read())
                         {
-                            parameters.Add(new PST.ParameterData(
-                                xmlReader.GetAttribute("cases"),
-                                xmlReader.ReadInnerXml(), resMan));
+                            // Only start elements named commonSA:Parameter are taken. ReadInnerXml
+                            // consumes the whole element, so its child nodes are not visited again by
+                            // Read.
+                            if (xmlReader.Prefix.Equals("commonSA") && xmlReader.LocalName.Equals("Parameter") && (xmlReader.NodeType != XmlNodeType.EndElement))
+                            {
+                                parameters.Add(new PST.ParameterData(
+                                    xmlReader.GetAttribute("cases"),
+                                    xmlReader.ReadInnerXml(), resMan));
+                            }
                         }
+                        resMan = null;
                     }
-                    resMan = null;
-                    xmlReader.Close();
+                    finally
+                    {
+                        xmlReader.Close();
+                    }
                     return (IParameterTypeData[])parameters.ToArray(typeof(IParameterTypeData));
                 }
                 else
@@ -2471,7 +2477,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     new PCMToolMessage(resourceManager.GetString("standardNotSupported") + ": " + GetLanguage() + ". " + resourceManager.GetString("defaulting"),
                         Category.ParameterError, "", nso.Caption);
-                    resourcePath = resourcePath = Path.Combine(resourcePath, "IEC");
+                    resourcePath = Path.Combine(Path.GetDirectoryName(resourcePath), "IEC");
                 }
 
                 if (File.Exists(parameterXMLPath) && File.Exists(Path.Combine(resourcePath, functionID + "_" + functionRevision + ".resources")))
@@ -2818,7 +2824,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 resourceFileDirectory = Path.Combine(resourceFileDirectory, GetStandard());
 
                 if (!Directory.Exists(resourceFileDirectory))
-                    resourceFileDirectory = resourceFileDirectory = Path.Combine(resourceFileDirectory, "IEC");
+                    resourceFileDirectory = Path.Combine(Path.GetDirectoryName(resourceFileDirectory), "IEC");
 
                 if (FunctionCorrect && File.Exists(parameterXMLPath) &&
                     File.Exists(Path.Combine(resourceFileDirectory, functionID + "_" + functionRevision + ".resources")))
@@ -2835,18 +2841,24 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         new PCMToolException(resourceManager.GetString("invalidPath") + ex.Message);
                     }
 
-                    while (xmlReader.Read())
+                    try
                     {
-                        if (xmlReader.Prefix.Equals("commonSA") && xmlReader.LocalName.Equals("Parameter") && (xmlReader.NodeType != XmlNodeType.EndElement))
+                        while (xmlReader.Read())
                         {
-                            // The object is passed on to each parameter, unlike in GetParameters.
-                            parameters.Add(new PST.ParameterData(
-                                xmlReader.GetAttribute("cases"),
-                                xmlReader.ReadInnerXml(), resMan, nso));
+                            if (xmlReader.Prefix.Equals("commonSA") && xmlReader.LocalName.Equals("Parameter") && (xmlReader.NodeType != XmlNodeType.EndElement))
+                            {
+                                // The object is passed on to each parameter, unlike in GetParameters.
+                                parameters.Add(new PST.ParameterData(
+                                    xmlReader.GetAttribute("cases"),
+                                    xmlReader.ReadInnerXml(), resMan, nso));
+                            }
                         }
+                        resMan = null;
                     }
-                    resMan = null;
-                    xmlReader.Close();
+                    finally
+                    {
+                        xmlReader.Close();
+                    }
                     return (IParameterTypeData[])parameters.ToArray(typeof(IParameterTypeData));
                 }
                 else
@@ -3012,6 +3024,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         while (keyValues.MoveNext())
                             if (!parameterDescriptions.Contains(keyValues.Key))
                                 parameterDescriptions.Add(keyValues.Key, keyValues.Value);
+                        tempReader.Close();
                     }
                 }
                 catch (Exception ex)
@@ -3136,7 +3149,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 paramResDir = Path.Combine(paramResDir, GetStandard());
 
                 if (!File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
-                    paramResDir = paramResDir = Path.Combine(paramResDir, "IEC");
+                    paramResDir = Path.Combine(Path.GetDirectoryName(paramResDir), "IEC");
 
                 if (FunctionCorrect && File.Exists(parameterXMLPath) && File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
                 {
@@ -3211,7 +3224,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 paramResDir = Path.Combine(paramResDir, GetStandard());
 
                 if (!File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
-                    paramResDir = paramResDir = Path.Combine(paramResDir, "IEC");
+                    paramResDir = Path.Combine(Path.GetDirectoryName(paramResDir), "IEC");
 
                 if (FunctionCorrect && File.Exists(parameterXMLPath) && File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
                 {
@@ -3288,7 +3301,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 paramResDir = Path.Combine(paramResDir, GetStandard());
 
                 if (!File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
-                    paramResDir = paramResDir = Path.Combine(paramResDir, "IEC");
+                    paramResDir = Path.Combine(Path.GetDirectoryName(paramResDir), "IEC");
 
                 if (FunctionCorrect && File.Exists(parameterXMLPath) &&
                     File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
@@ -3305,17 +3318,23 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         new PCMToolException(resourceManager.GetString("invalidPath") + ex.Message);
                     }
 
-                    while (xmlReader.Read())
+                    try
                     {
-                        if (xmlReader.Prefix.Equals("commonSA") && xmlReader.LocalName.Equals("Parameter") && (xmlReader.NodeType != XmlNodeType.EndElement))
+                        while (xmlReader.Read())
                         {
-                            parameters.Add(new PST.ParameterData(
-                                xmlReader.GetAttribute("cases"),
-                                xmlReader.ReadInnerXml(), resMan, nso));
+                            if (xmlReader.Prefix.Equals("commonSA") && xmlReader.LocalName.Equals("Parameter") && (xmlReader.NodeType != XmlNodeType.EndElement))
+                            {
+                                parameters.Add(new PST.ParameterData(
+                                    xmlReader.GetAttribute("cases"),
+                                    xmlReader.ReadInnerXml(), resMan, nso));
+                            }
                         }
+                        resMan = null;
                     }
-                    resMan = null;
-                    xmlReader.Close();
+                    finally
+                    {
+                        xmlReader.Close();
+                    }
                     return (IParameterTypeData[])parameters.ToArray(typeof(IParameterTypeData));
                 }
                 else
