@@ -34,9 +34,10 @@ namespace ObjectTypeWizardREX
 			ArrayList arrlist = new ArrayList();
 			foreach(ushort chnum in channel)
 			{
-				// A channel missing from the table gives null here, and the Length access below
-				// then throws.
+				// A channel missing from the table gives null here and adds no blocks.
 				string[] chlist = (string[])ht[chnum];
+				if (chlist == null)
+					continue;
 				for (int ii = 0; ii < chlist.Length; ii ++)
 				{
 					// Block names are merged across channels in first-seen order with no repeats.

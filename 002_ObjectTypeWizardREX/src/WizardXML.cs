@@ -26,12 +26,13 @@ namespace ObjectTypeWizardREX
 			m_XMLNavigator = m_XMLDoc.CreateNavigator();
 			try
 			{
-				// On malformed XML or a missing file the document stays empty, so later queries
-				// return empty results instead of throwing.
+				// On malformed XML or a missing file the error is shown and the document stays
+				// empty, so later queries return empty results instead of throwing.
 				m_XMLDoc.Load(xmlPath);
 			}
-			catch (System.Xml.XmlException) 
+			catch (System.Xml.XmlException ex) 
 			{
+				System.Windows.Forms.MessageBox.Show(ex.Message);
 			}
 			catch (System.IO.FileNotFoundException ex)
 			{
@@ -116,9 +117,8 @@ namespace ObjectTypeWizardREX
 			asDescriptions = new string[IDs.Length];
 			for (int ii = 0; ii < IDs.Length; ii ++)
 			{
-				// TrimEnd removes any trailing 'I' and 'D' characters, not just the "ID" suffix.
-				// For example "ModeID" becomes "Mode", but "GridID" becomes "Gr".
-				xpath = "//Descriptions//" + sField.TrimEnd("ID".ToCharArray()) + "[@ID='" + IDs[ii] + "']";
+				// Only the "ID" suffix is removed: "ModeID" becomes "Mode" and "GridID" becomes "Grid".
+				xpath = "//Descriptions//" + (sField.EndsWith("ID") ? sField.Substring(0, sField.Length - 2) : sField) + "[@ID='" + IDs[ii] + "']";
 				MakeXPathQuery(xpath,out asDescriptions[ii]);
 			}
 		}

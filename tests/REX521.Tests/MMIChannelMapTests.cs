@@ -47,7 +47,7 @@ namespace REX521.Tests
 			Assert.Equal(new[] { "NOC3LOW", "NOC3HIGH" }, blocks);
 			channelMap.GetChannelBlockMapping(45, out blocks);
 			Assert.Null(blocks);
-			channelMap.GetChannelBlockMappings(new ushort[] { 29, 31 }, out blocks);
+			channelMap.GetChannelBlockMappings(channels, out blocks);
 			Assert.Equal(new[] { "NOC3LOW", "NOC3HIGH", "NEF1LOW" }, blocks);
 		}
 
