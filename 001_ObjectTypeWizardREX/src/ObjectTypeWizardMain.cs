@@ -1159,7 +1159,7 @@ namespace ObjectTypeWizardREX
 			{
 				wizard.Title  = resourceManager.GetString("onlineconfigurationwizard");
 				// step is the page index that Next would reach after applying this page's offset.
-				int step	= wizardControl.SelectedIndex + WizardPageOnlineOffsetValues[wizardControl.SelectedIndex] + 1;
+				int step	= wizard.SelectedIndex + WizardPageOnlineOffsetValues[wizard.SelectedIndex] + 1;
 				// Steps inside the communication pages are left to the default Next behaviour;
 				// every other step moves by the offset, and the start page is pushed so Back can
 				// return to it.
@@ -1169,24 +1169,22 @@ namespace ObjectTypeWizardREX
 				}
 				else
 				{
-					BackIndex.Push(wizardControl.SelectedIndex);
-					wizard.SelectedIndex += WizardPageOnlineOffsetValues[wizardControl.SelectedIndex] + 1;
+					BackIndex.Push(wizard.SelectedIndex);
+					wizard.SelectedIndex += WizardPageOnlineOffsetValues[wizard.SelectedIndex] + 1;
 					e.Cancel = true;
 				}
 			}
 			else
 			{
 				wizard.Title = resourceManager.GetString("offlineconfigurationwizard");
-				int step  = wizardControl.SelectedIndex + WizardPageOfflineOffsetValues[wizardControl.SelectedIndex] + 1;
+				int step  = wizard.SelectedIndex + WizardPageOfflineOffsetValues[wizard.SelectedIndex] + 1;
 				if(step > 1 && step <= importedWizardPages.GetLength(0))
 				{
 					
 				}
 				else
 				{
-					BackIndex.Push(wizardControl.SelectedIndex);
-					// Unlike the online branch, this reads the offset through the sender; the two
-					// are the same control when this form raises the event.
+					BackIndex.Push(wizard.SelectedIndex);
 					wizard.SelectedIndex += WizardPageOfflineOffsetValues[wizard.SelectedIndex] + 1;
 					e.Cancel = true;
 				}
@@ -1496,8 +1494,8 @@ namespace ObjectTypeWizardREX
                 bool done = false;
                                 
                 // If the current revision is not listed for this IED, each configuration name in
-                // the combo is tried in turn; the last candidate set in the loop is never checked.
-                while (!done && i < ConfigurationNameCombo.Items.Count)
+                // the combo is tried in turn.
+                while (!done && i <= ConfigurationNameCombo.Items.Count)
                 {
                     string[] bc = new string[0];
                     wizardXML.ReadValues(ied_name, "Revision", out bc);
@@ -1510,13 +1508,13 @@ namespace ObjectTypeWizardREX
                             break;
                         }
                     }
-                    if (!done)
+                    if (!done && i < ConfigurationNameCombo.Items.Count)
                     {
 
                         conf_name = ConfigurationNameCombo.Items[i].ToString();
                         ied_name = "REX521_" + GetTypeOfHardware(conf_name.Substring(0, 1)) + "_" + conf_name;
-                        i++;
                     }
+                    i++;
                 }
 
                 if (done)
@@ -2125,7 +2123,7 @@ namespace ObjectTypeWizardREX
                         communicationWrapper.EndSession();
                         MessageBox.Show(communicationFailed, resourceManager.GetString("commError"),
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        break;
+                        return;
 
                     case ParameterJobStatus.Success:
 
@@ -2171,13 +2169,14 @@ namespace ObjectTypeWizardREX
                 communicationWrapper.EndSession();
                 MessageBox.Show(this, timeOut, resourceManager.GetString("commError"),
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
             
 
 
-            // The second read runs even after a failure in the first, provided the earlier
-            // ProcessXML filled the parameter list.
+            // The second read runs only after the first succeeded, when ProcessXML listed the
+            // identification parameters; with none listed the session ends here.
             if (asIEDIdentificationParameters.Length != 0)
             {
                 desc = new PCMParameterDescription[asIEDIdentificationParameters.Length];
@@ -2243,6 +2242,8 @@ namespace ObjectTypeWizardREX
 
                 }
             }
+            else
+                communicationWrapper.EndSession();
 
         }
 
@@ -2255,7 +2256,7 @@ namespace ObjectTypeWizardREX
             if (this.PCMDataLocation != "")
                 fileLocation = Path.Combine( Path.Combine(this.PCMDataLocation, "FIConPackImportedCID" ), "spazc40x.cid");
             else
-                fileLocation = Path.Combine( Path.Combine(Assembly.GetExecutingAssembly().Location,"FIConPackImportedCID"),"spazc40x.cid");
+                fileLocation = Path.Combine( Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location),"FIConPackImportedCID"),"spazc40x.cid");
 
             string ip = "";
             string username = "<ftp-username>";
@@ -3178,6 +3179,7 @@ namespace ObjectTypeWizardREX
                 Image relayImage = Image.FromFile(Path.Combine(ConnectivityPackagePath, imageName + ".jpg"));
                 Size pictureSize = parentWizard.Picture.Size;
                 parentWizard.Picture = relayImage.GetThumbnailImage(pictureSize.Width, pictureSize.Height, null, IntPtr.Zero);
+                relayImage.Dispose();
             }
             catch (FileNotFoundException)
             {

@@ -114,6 +114,24 @@ namespace REX521.Tests
 			Assert.Equal(message, string.Join("\n", wizard.Messages));
 		}
 
+		/// <summary>
+		/// A Scan that gets no answer says so once and starts no identification read on the ended
+		/// session, though an earlier Scan left the identification parameters listed.
+		/// </summary>
+		[Fact]
+		public void Job18_a_Scan_without_an_answer_reads_no_more()
+		{
+			HostFixture host = new HostFixture();
+			Connect("F=REX521\n");
+			WizardRun wizard = WizardRun.Open(host.Ied, run =>
+			{
+				run.ToOrderNumberPage(true);
+				File.Delete(PCMCommunicationWrapper.DeviceFile);
+				run.Find<Button>("ScanOrderNumberButton").PerformClick();
+			});
+			Assert.Equal("Communication with the relay failed.\nCommunication with the relay failed.", string.Join("\n", wizard.Messages));
+		}
+
 		[Fact]
 		public void Job19_Generate_on_the_import_page_imports_the_configuration_of_the_order_code()
 		{
