@@ -16,7 +16,7 @@ using Xunit;
 namespace REX521.Tests
 {
 	/// <summary>
-	/// Job 20: the wizard reads the gateway's configuration by FTP from 127.0.0.1:21, the gateway stand-in
+	/// The wizard reads the gateway's configuration by FTP from 127.0.0.1:21, the gateway stand-in
 	/// (stubs/gateway/gateway.py) or a scripted one for the reply handling.
 	/// </summary>
 	[Collection("Wizard")]
@@ -60,7 +60,7 @@ namespace REX521.Tests
 		[Theory]
 		[InlineData(true, "Login to the gateway failed.")]
 		[InlineData(false, "The IP address of the gateway is unknown.")]
-		public void Job20_the_gateway_configuration_is_downloaded_after_a_second_login_and_imported(bool ip, string messages)
+		public void The_gateway_configuration_is_downloaded_after_a_second_login_and_imported(bool ip, string messages)
 		{
 			HostFixture host = new HostFixture(structure: DataStructureType.AS, protocol: "IEC61850");
 			PCMNavigatorStructureObject ied = host.Ied;

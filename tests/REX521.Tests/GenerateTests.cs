@@ -26,7 +26,7 @@ namespace REX521.Tests
 	}
 
 	/// <summary>
-	/// Jobs 6-11: generating, importing and exporting configurations; parameters, language texts
+	/// Generating, importing and exporting configurations; parameters, language texts
 	/// and manuals from the package data; and the rules they rest on.
 	/// </summary>
 	[Collection("Dialogs")]
@@ -36,14 +36,14 @@ namespace REX521.Tests
 		private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 		private const string Coordinates = "http://www.iec.ch/61850/2003/SCLcoordinates";
 
-		#region Jobs
+		#region Verbs and package data
 
 		/// <summary>
 		/// The dialog's choice, not the object's type, is generated: its blocks and system function
 		/// list are imported as children from the saved .cid.
 		/// </summary>
 		[Fact]
-		public void Job6_generate_imports_the_chosen_preconfiguration()
+		public void Generate_imports_the_chosen_preconfiguration()
 		{
 			HostFixture host = new HostFixture();
 			Assert.Equal(new[] { "Import" }, Answering(() => Do(host, "Generate configuration"), Pick("High_H05", "G")));
@@ -62,7 +62,7 @@ namespace REX521.Tests
 		/// generated without a single line diagram, not canceled.
 		/// </summary>
 		[Fact]
-		public void Job6_without_a_diagram_for_the_type_generates_without_one()
+		public void Without_a_diagram_for_the_type_generates_without_one()
 		{
 			string mapping = Path.Combine(Root, "Single Line Diagrams", "REX521SLD.xml");
 			string shipped = File.ReadAllText(mapping);
@@ -89,7 +89,7 @@ namespace REX521.Tests
 		[InlineData("LON", DialogResult.Yes, "There are no communication descriptions", "REX521_LON.cid")]
 		[InlineData("", DialogResult.Yes, "The object is linked to no communication object", "REX521_.cid")]
 		[InlineData("LON", DialogResult.No, "There are no communication descriptions", null)]
-		public void Job6_a_protocol_without_descriptions_asks_and_falls_back_to_Spa(string protocol, DialogResult answer, string question, string cid)
+		public void A_protocol_without_descriptions_asks_and_falls_back_to_Spa(string protocol, DialogResult answer, string question, string cid)
 		{
 			HostFixture host = new HostFixture(protocol: protocol);
 			List<string> texts = Answering(() => Do(host, "Generate configuration"), Answer(answer), Pick("Basic_B02", "C"));
@@ -107,7 +107,7 @@ namespace REX521.Tests
 		[InlineData("", "No function blocks were found.", 0)]
 		[InlineData("NOC3LOW_D", "These function blocks are unknown:\n\nNOC3HIGH_C, NOC3INST_C, NEF1LOW_E,", 29)]
 		[InlineData("NOC3LOW_D NEF1LOW_C", "These function blocks have no communication description for this revision:\n\nNEF1LOW_E", 29)]
-		public void Job6_missing_blocks_are_faulty_or_unknown(string present, string message, int children)
+		public void Missing_blocks_are_faulty_or_unknown(string present, string message, int children)
 		{
 			string protocol = "Test" + Guid.NewGuid().ToString("N");
 			string folder = Path.Combine(Root, "Communication", protocol);
@@ -133,7 +133,7 @@ namespace REX521.Tests
 		[Theory]
 		[InlineData(".cid", "", "NOC3LOW_D PTOC1 REX521_High_H09")]
 		[InlineData(".txt", "The selected file is not a valid IED configuration file.", " -")]
-		public void Job7_an_IEC61850_protocol_imports_a_chosen_cid(string extension, string message, string imported)
+		public void An_IEC61850_protocol_imports_a_chosen_cid(string extension, string message, string imported)
 		{
 			HostFixture host = new HostFixture(protocol: "IEC61850");
 			string file = Path.Combine(host.Kernel.PCMDataLocation, "gateway" + extension);
@@ -147,7 +147,7 @@ namespace REX521.Tests
 		[Theory]
 		[InlineData(true, "")]
 		[InlineData(false, "The SCL handler tool was not found.")]
-		public void Job8_export_writes_the_IED_and_its_children(bool handler, string message)
+		public void Export_writes_the_IED_and_its_children(bool handler, string message)
 		{
 			HostFixture host = new HostFixture();
 			host.AddChild("NOC3LOW", "D");
@@ -164,7 +164,7 @@ namespace REX521.Tests
 		/// node's by the four ForLNs variants.
 		/// </summary>
 		[Fact]
-		public void Job9_parameters_of_a_generated_child()
+		public void Parameters_of_a_generated_child()
 		{
 			HostFixture host = new HostFixture();
 			host["IEDType"] = REX521Type.REXType.REX521_Medium_M01;
@@ -185,7 +185,7 @@ namespace REX521.Tests
 		[Theory]
 		[InlineData("de-DE", "NOC3LOW", "Operation, Event mask", "The language is not supported: de.")]
 		[InlineData("en-US", "MEVO3AREXH", "null", "Invalid path to the parameter description files.")]
-		public void Job9_parameters_fall_back_to_EN_or_say_invalidPath(string culture, string function, string parameters, string message)
+		public void Parameters_fall_back_to_EN_or_say_invalidPath(string culture, string function, string parameters, string message)
 		{
 			HostFixture host = new HostFixture();
 			host.Kernel.RegisterTool("UMS", new PCMUserManagement(new CultureInfo(culture)));
@@ -198,7 +198,7 @@ namespace REX521.Tests
 		[Theory]
 		[InlineData("en-US", "IEC", "", "Trip", "Operation")]
 		[InlineData("de-DE", "ANSI", "The language (de-DE) or standard (ANSI) is not supported.", "Trip", "Operation")]
-		public void Job10_language_mappings_fall_back_to_en_IEC(string culture, string standard, string message, string event1E3, string parameter)
+		public void Language_mappings_fall_back_to_en_IEC(string culture, string standard, string message, string event1E3, string parameter)
 		{
 			HostFixture host = new HostFixture();
 			int from = PCMOutputWindow.Current.Lines.Count;
@@ -213,7 +213,7 @@ namespace REX521.Tests
 		/// A manual comes from the user's language folder, else from the shipped Documents/EN/IEC.
 		/// </summary>
 		[Fact]
-		public void Job11_manuals_from_the_language_folder_or_EN_IEC()
+		public void Manuals_from_the_language_folder_or_EN_IEC()
 		{
 			string german = Path.Combine(Root, "Documents", "de");
 			Directory.CreateDirectory(Path.Combine(german, "IEC"));

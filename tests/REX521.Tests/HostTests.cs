@@ -14,7 +14,7 @@ using Xunit;
 namespace REX521.Tests
 {
 	/// <summary>
-	/// Jobs 1-5 and 12-14: the REX521 object type in the host stand-in, as PCMHost drives it.
+	/// The REX521 object type in the host stand-in, as PCMHost drives it.
 	/// </summary>
 	public class HostTests
 	{
@@ -24,7 +24,7 @@ namespace REX521.Tests
 		[InlineData(DataStructureType.LogicalStructure, "AuxiliaryStructure SubstationAutomationSystem IED", "LNWizard")]
 		[InlineData(DataStructureType.PhysicalCommunicationStructure, "SerialSupportCard", "PST DRHToolPCM600 Signal Monitoring")]
 		[InlineData(DataStructureType.FIProtection, "", "")]
-		public void Job1_the_type_describes_itself_per_structure(DataStructureType structure, string parents, string tools)
+		public void The_type_describes_itself_per_structure(DataStructureType structure, string parents, string tools)
 		{
 			HostFixture host = new HostFixture(structure: structure);
 			REX521Type type = host.ObjectType;
@@ -44,7 +44,7 @@ namespace REX521.Tests
 		[InlineData("PCM600", "RevisionREX521_High_H05")]
 		[InlineData("COM_610", "RevisionREX521_High_H05")]
 		[InlineData("OtherTool", "RevisionREX521_Basic_B01")]
-		public void Job2_only_the_current_types_revision_is_browsable(string product, string revision)
+		public void Only_the_current_types_revision_is_browsable(string product, string revision)
 		{
 			HostFixture host = new HostFixture(product);
 			host["IEDType"] = REX521Type.REXType.REX521_High_H05;
@@ -65,7 +65,7 @@ namespace REX521.Tests
 		[InlineData("RearCommunication", REX521Type.RearCommunicationEnum.L, "REX521GBHPLB01EFI")]
 		[InlineData("ConfigurationRevision", REX521Type.ConfigurationRevisionEnum.F, "REX521GBHPSB01FFI")]
 		[InlineData("DisplayLanguage", REX521Type.DisplayLanguageEnum.DE, "REX521GBHPSB01EDE")]
-		public void Job3_the_order_code_follows_a_property(string name, object value, string orderNumber)
+		public void The_order_code_follows_a_property(string name, object value, string orderNumber)
 		{
 			HostFixture host = new HostFixture();
 			host[name] = value;
@@ -73,7 +73,7 @@ namespace REX521.Tests
 		}
 
 		[Fact]
-		public void Job3_an_IEDType_text_that_is_no_type_name_resets_IEDType_with_a_message()
+		public void An_IEDType_text_that_is_no_type_name_resets_IEDType_with_a_message()
 		{
 			HostFixture host = new HostFixture();
 			host["IEDType"] = REX521Type.REXType.REX521_High_H05;
@@ -94,7 +94,7 @@ namespace REX521.Tests
 		[InlineData("REX521FHLGLH50GPL", "REX521FHLGLH50GPL", "REX521_High_H50 F L G L G PL")]
 		[InlineData("REX521EHHPSH09EFI", "REX521EHHPSH09EFI", "REX521_High_H09 E H P S E FI")]
 		[InlineData("REX521CHHPSH50EFI", "REX521GHHPSH50EFI", "REX521_High_H50 G H P S E FI")]
-		public void Job4_the_properties_follow_the_order_code(string code, string stored, string expected)
+		public void The_properties_follow_the_order_code(string code, string stored, string expected)
 		{
 			HostFixture host = new HostFixture();
 			host["OrderNumber"] = code;
@@ -113,7 +113,7 @@ namespace REX521.Tests
 		[InlineData("REX521GSHPSH08EFI", "REX521GSLPSH08EFI")]
 		[InlineData("REX521GBHPSM01EFI", "REX521GBLPSM01EFI")]
 		[InlineData("REX521", "REX521XXLXXXXXXXX")]
-		public void Job4_an_invalid_order_code_says_so_and_derives_nothing(string code, string afterPowerSupply)
+		public void An_invalid_order_code_says_so_and_derives_nothing(string code, string afterPowerSupply)
 		{
 			HostFixture host = new HostFixture();
 			int from = PCMOutputWindow.Current.Lines.Count;
@@ -129,14 +129,14 @@ namespace REX521.Tests
 		[InlineData("PCM600", DataStructureType.LogicalStructure, "Export configuration, Configuration wizard, WizardImportVerb(hidden)")]
 		[InlineData("PCMFRAME", DataStructureType.LogicalStructure, "Export configuration, Configuration wizard, WizardImportVerb(hidden)")]
 		[InlineData("COM_610", DataStructureType.LogicalStructure, "Generate configuration, Export configuration")]
-		public void Job5_verbs_per_product_and_structure(string product, DataStructureType structure, string verbs)
+		public void Verbs_per_product_and_structure(string product, DataStructureType structure, string verbs)
 		{
 			HostFixture host = new HostFixture(product, structure);
 			Assert.Equal(verbs, string.Join(", ", host.ObjectType.GetVerbs(host.Ied).Cast<PCMVerb>().Select(v => v.Text + (v.Visible ? "" : "(hidden)"))));
 		}
 
 		[Fact]
-		public void Job12_the_dispatchers_handed_to_the_host()
+		public void The_dispatchers_handed_to_the_host()
 		{
 			HostFixture host = new HostFixture();
 			Assert.IsType<ParameterDispatcher.ParameterDispatcher>(host.ObjectType.GetParameterDispatcher());
@@ -150,7 +150,7 @@ namespace REX521.Tests
 		[InlineData("rename")]
 		[InlineData("move")]
 		[InlineData("copy")]
-		public void Job13_the_host_refuses_to_change_a_child(string action)
+		public void The_host_refuses_to_change_a_child(string action)
 		{
 			HostFixture host = new HostFixture();
 			PCMNavigatorStructureObject child = host.AddChild("NOC3LOW", "D");
@@ -163,7 +163,7 @@ namespace REX521.Tests
 		}
 
 		[Fact]
-		public void Job14_IEDTypes_editor_in_the_grid_picks_one_type_name_and_the_order_code_follows()
+		public void IEDTypes_editor_in_the_grid_picks_one_type_name_and_the_order_code_follows()
 		{
 			HostFixture host = new HostFixture();
 			object table = host.Kernel.GetDisplayedPropertyTable(host.Ied);

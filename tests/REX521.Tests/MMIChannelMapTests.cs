@@ -6,7 +6,7 @@ using Xunit;
 namespace REX521.Tests
 {
 	/// <summary>
-	/// Job 23: the function blocks behind an MMI file's channels.
+	/// The function blocks behind an MMI file's channels.
 	/// </summary>
 	public class MMIChannelMapTests : IDisposable
 	{

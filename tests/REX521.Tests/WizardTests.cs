@@ -10,7 +10,7 @@ using Xunit;
 namespace REX521.Tests
 {
 	/// <summary>
-	/// Jobs 15-19, 21 and 22: the configuration wizard opened by the wizard verb in the host's wizard dialog.
+	/// The configuration wizard opened by the wizard verb in the host's wizard dialog.
 	/// </summary>
 	[Collection("Wizard")]
 	public class WizardTests
@@ -28,7 +28,7 @@ namespace REX521.Tests
 		}
 
 		[Fact]
-		public void Job15_the_wizard_opens_on_the_mode_page_with_title_picture_and_the_communication_page()
+		public void The_wizard_opens_on_the_mode_page_with_title_picture_and_the_communication_page()
 		{
 			HostFixture host = new HostFixture();
 			WizardRun.Open(host.Ied, run =>
@@ -48,7 +48,7 @@ namespace REX521.Tests
 		[InlineData("DisplayLanguageTextBox", "DisplayLanguageCombo", "PL", true)]
 		[InlineData("DisplayLanguageTextBox", "DisplayLanguageCombo", "EN", false)]
 		[InlineData("Revision_TextBox", "RevisionCombo", "D", false)]
-		public void Job16_a_typed_value_outside_its_list_is_yellow_invalid_and_stops_Next(string box, string combo, string text, bool valid)
+		public void A_typed_value_outside_its_list_is_yellow_invalid_and_stops_Next(string box, string combo, string text, bool valid)
 		{
 			HostFixture host = new HostFixture();
 			WizardRun.Open(host.Ied, run =>
@@ -67,7 +67,7 @@ namespace REX521.Tests
 		[InlineData("ConfigurationNameCombo", "M02", "REX521_Medium_M02", "REX521GMHPSM02EFI")]
 		[InlineData("TypeOfHardwareCombo", "M", "REX521_Medium_M01", "REX521GMHPSM01EFI")]
 		[InlineData("TypeOfHardwareCombo", "S", "REX521_High_Sensor_H01", "REX521GSHPSH01EFI")]
-		public void Job16_configuration_name_or_hardware_from_the_list_reselects_the_IED_type(string combo, string item, string iedType, string orderCode)
+		public void Configuration_name_or_hardware_from_the_list_reselects_the_IED_type(string combo, string item, string iedType, string orderCode)
 		{
 			HostFixture host = new HostFixture();
 			WizardRun.Open(host.Ied, run =>
@@ -83,7 +83,7 @@ namespace REX521.Tests
 		[InlineData("Revision_TextBox", "REX521EMLGLM02GDE", "REX521EMLGLM02GDE", "")]
 		[InlineData("DisplayLanguageTextBox", "REX521GSLGSH05EFI and more", "REX521GSLGSH05EFI", "")]
 		[InlineData("PowerSupplyTextBox", "REX521E", "REX521", "The order code is invalid: it must be at least 17 characters.")]
-		public void Job17_a_pasted_order_code_fills_every_field(string box, string pasted, string orderCode, string message)
+		public void A_pasted_order_code_fills_every_field(string box, string pasted, string orderCode, string message)
 		{
 			HostFixture host = new HostFixture();
 			WizardRun wizard = WizardRun.Open(host.Ied, run =>
@@ -101,7 +101,7 @@ namespace REX521.Tests
 		[InlineData("F=REF543\n", "", "The relay type is not supported: REF543")]
 		[InlineData("F=REX521\nRevision=E\n", "REX521", "Communication with the relay failed.")]
 		[InlineData(null, "", "Communication with the relay failed.")]
-		public void Job18_Scan_reads_the_device_type_and_the_identification_parameters(string relay, string orderCode, string message)
+		public void Scan_reads_the_device_type_and_the_identification_parameters(string relay, string orderCode, string message)
 		{
 			HostFixture host = new HostFixture();
 			Connect(relay);
@@ -119,7 +119,7 @@ namespace REX521.Tests
 		/// session, though an earlier Scan left the identification parameters listed.
 		/// </summary>
 		[Fact]
-		public void Job18_a_Scan_without_an_answer_reads_no_more()
+		public void A_Scan_without_an_answer_reads_no_more()
 		{
 			HostFixture host = new HostFixture();
 			Connect("F=REX521\n");
@@ -133,7 +133,7 @@ namespace REX521.Tests
 		}
 
 		[Fact]
-		public void Job19_Generate_on_the_import_page_imports_the_configuration_of_the_order_code()
+		public void Generate_on_the_import_page_imports_the_configuration_of_the_order_code()
 		{
 			HostFixture host = new HostFixture();
 			WizardRun wizard = WizardRun.Open(host.Ied, run =>
@@ -153,7 +153,7 @@ namespace REX521.Tests
 		[Theory]
 		[InlineData("REX521EMLGLM02GDE", "REX521_Medium_M02", "L G L G DE")]
 		[InlineData("REX521GSLGSH05EFI", "REX521_High_Sensor_H05", "L G S E FI")]
-		public void Job21_Finish_writes_the_order_code_and_the_object_derives_its_properties(string orderCode, string iedType, string derived)
+		public void Finish_writes_the_order_code_and_the_object_derives_its_properties(string orderCode, string iedType, string derived)
 		{
 			HostFixture host = new HostFixture();
 			WizardRun.Open(host.Ied, run =>
@@ -176,7 +176,7 @@ namespace REX521.Tests
 		[InlineData(false, true, "OnlineOffline OrderNumberSelection Communication ImportARFile SetupComplete")]
 		[InlineData(true, false, "OnlineOffline OrderNumberSelection ImportARFile SetupComplete")]
 		[InlineData(false, false, "OnlineOffline OrderNumberSelection ImportARFile SetupComplete")]
-		public void Job22_Next_and_Back_follow_the_offsets_with_and_without_communication_pages(bool online, bool communicationParent, string order)
+		public void Next_and_Back_follow_the_offsets_with_and_without_communication_pages(bool online, bool communicationParent, string order)
 		{
 			HostFixture host = new HostFixture();
 			PCMNavigatorStructureObject ied = communicationParent ? host.Ied
