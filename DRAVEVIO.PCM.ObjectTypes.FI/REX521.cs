@@ -156,35 +156,35 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // hidden import verb are added. Other hosts get the generate verb. Every host gets the export verb.
             PCMVerbCollection verbList = new PCMVerbCollection();
 
-            PCMVerb pv4 = new PCMVerb(resourceManager.GetString("generateConfiguration"));
-            pv4.Click += new PCMVerbEventHandler(import_Click);
+            PCMVerb generateVerb = new PCMVerb(resourceManager.GetString("generateConfiguration"));
+            generateVerb.Click += new PCMVerbEventHandler(import_Click);
 
             if (nso.Kernel.ProductID == "PCM600" || nso.Kernel.ProductID == "PCMFRAME")
-                pv4.Visible = false; // REX Wizard not available in PCM600 environment
+                generateVerb.Visible = false; // REX Wizard not available in PCM600 environment
 
-            verbList.Add(pv4);
-            PCMVerb pv6 = new PCMVerb(resourceManager.GetString("exportConfiguration"));
-            pv6.Click += new PCMVerbEventHandler(export_Click);
-            verbList.Add(pv6);
+            verbList.Add(generateVerb);
+            PCMVerb exportVerb = new PCMVerb(resourceManager.GetString("exportConfiguration"));
+            exportVerb.Click += new PCMVerbEventHandler(export_Click);
+            verbList.Add(exportVerb);
 
             if (nso.Kernel.ProductID == "PCM600" || nso.Kernel.ProductID == "PCMFRAME") // REX Wizard not available in PCM600 environment
             {
-                PCMVerb pv5 = new PCMVerb(resourceManager.GetString("wizardname"));
+                PCMVerb wizardVerb = new PCMVerb(resourceManager.GetString("wizardname"));
                 // This verb stays invisible. It runs ImportPreConfiguration with both flags false,
                 // where the generate verb passes true and true.
-                PCMVerb pv2 = new PCMVerb("WizardImportVerb");
-                pv2.Visible = false;
+                PCMVerb wizardImportVerb = new PCMVerb("WizardImportVerb");
+                wizardImportVerb.Visible = false;
 
-                pv5.Click += new PCMVerbEventHandler(wizard_Click);
-                pv2.Click += new PCMVerbEventHandler(wizard_Import);
+                wizardVerb.Click += new PCMVerbEventHandler(wizard_Click);
+                wizardImportVerb.Click += new PCMVerbEventHandler(wizard_Import);
 
-                verbList.Add(pv5);
-                verbList.Add(pv2);
+                verbList.Add(wizardVerb);
+                verbList.Add(wizardImportVerb);
 
                 // In the logical structure the generate verb is removed altogether instead of only
                 // being hidden.
                 if (nso.StructureType == DataStructureType.LogicalStructure)
-                    verbList.Remove(pv4);
+                    verbList.Remove(generateVerb);
             }
 
             return verbList;
@@ -398,7 +398,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                                 // browsable: RevisionREX521_High_H05 for REX521_High_H05.
                                 if (ps.Name.Length > 7 && ps.Name.ToUpper().Substring(0, 8) == "REVISION")
                                 {
-                                    string revision = ps.Name.ToUpper().Substring(8);
                                     if (newPropertyValue.ToString().ToUpper() == ps.Name.ToUpper().Substring(8))
                                     {
                                         SetBrowsableAttribute(ps, true);
@@ -425,7 +424,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string orderNumber = OrderNumber;
             if (propertyName.ToUpper().Equals("IEDTYPE"))
             {
-                string rightPartOfString = newPropertyValue.ToString();
+                string newTypeName = newPropertyValue.ToString();
                 string typeToken = "";
                 bool sensorType = false;
                 string productToken = "";
@@ -434,7 +433,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 // is a sensor type. Example: "REX521_High_Sensor_H03" gives product "REX521", type
                 // token "H03" and the sensor flag, so position 7 becomes "S" and 11-13 becomes
                 // "H03". "REX521_Medium_M02" gives "M" at 7 and "M02" at 11.
-                string[] productAndTypeSplit = rightPartOfString.Split(new Char[] { '_' });
+                string[] productAndTypeSplit = newTypeName.Split(new Char[] { '_' });
                 if (productAndTypeSplit.Length > 1)
                 {
                     typeToken = productAndTypeSplit[productAndTypeSplit.Length - 1];
@@ -505,9 +504,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                             {
                                 tokenValue = splitOrderNumber(OrderNumber, i);
                             }
-                            catch (Exception ex)
+                            catch (Exception)
                             {
-                                ex = ex;
                             }
                             switch (i)
                             {
@@ -533,12 +531,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                                         if (ValueIndex > 0)
                                         {
                                             int IEDTypeTokenIndex = -1;
-                                            bool softwareApplication = false;
+                                            bool sensorType = false;
                                             string IEDTypeToken = splitOrderNumber(OrderNumber, 6);
                                             try
                                             {
                                                 if (splitOrderNumber(OrderNumber, 2) == "S")
-                                                    softwareApplication = true;
+                                                    sensorType = true;
                                                 // This is the same numbering as in
                                                 // ValidateOrderNumber. A parse failure leaves the
                                                 // index at -1, and the current IEDType is used
@@ -548,13 +546,13 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                                                         IEDTypeTokenIndex = int.Parse(IEDTypeToken.Substring(2, 1));
                                                     else if (IEDTypeToken.StartsWith("M0"))
                                                         IEDTypeTokenIndex = int.Parse(IEDTypeToken.Substring(2, 1)) + 2;
-                                                    else if (!softwareApplication && IEDTypeToken.StartsWith("H"))
+                                                    else if (!sensorType && IEDTypeToken.StartsWith("H"))
                                                     {
                                                         IEDTypeTokenIndex = int.Parse(IEDTypeToken.Substring(1, 2)) + 2 + 2 - 1;
                                                         if (IEDTypeTokenIndex > 40)
                                                             IEDTypeTokenIndex = IEDTypeTokenIndex - 40;
                                                     }
-                                                    else if (softwareApplication && IEDTypeToken.StartsWith("H"))
+                                                    else if (sensorType && IEDTypeToken.StartsWith("H"))
                                                     {
                                                         if (int.Parse(IEDTypeToken.Substring(1, 2)) < 8)
                                                             IEDTypeTokenIndex = int.Parse(IEDTypeToken.Substring(2, 1)) + 2 + 2 + 10;
@@ -1075,11 +1073,11 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                                 case 6: // application type index - IEDType token
                                     {
                                         int IEDTypeTokenIndex = -1;
-                                        bool softwareApplication = false;
+                                        bool sensorType = false;
                                         try
                                         {
                                             if (splitOrderNumber(OrderNumber, 2) == "S")
-                                                softwareApplication = true;
+                                                sensorType = true;
 
                                             if (tokenValue.Length == 3)
                                                 if (tokenValue.StartsWith("B0"))
@@ -1087,14 +1085,14 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                                                 else if (tokenValue.StartsWith("M0"))
                                                     IEDTypeTokenIndex = int.Parse(tokenValue.Substring(2, 1)) + 2;
                                                 else
-                                                    if (!softwareApplication && tokenValue.StartsWith("H"))
+                                                    if (!sensorType && tokenValue.StartsWith("H"))
                                                     {
                                                         IEDTypeTokenIndex = int.Parse(tokenValue.Substring(1, 2)) + 2 + 2 - 1;
                                                         if (IEDTypeTokenIndex > 40)
                                                             IEDTypeTokenIndex = IEDTypeTokenIndex - 40;
                                                     }
                                                     else
-                                                        if (softwareApplication && tokenValue.StartsWith("H"))
+                                                        if (sensorType && tokenValue.StartsWith("H"))
                                                         {
                                                             if (int.Parse(tokenValue.Substring(1, 2)) < 8)
                                                                 IEDTypeTokenIndex = int.Parse(tokenValue.Substring(2, 1)) + 2 + 2 + 10;
@@ -1308,20 +1306,18 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         /// </summary>
         private string buildOrderNumber(string current, string replace, int pos)
         {
-            string temp = fillOrderNumber(replace, pos);
-
-            char[] origValue = temp.ToCharArray();
+            char[] template = fillOrderNumber(replace, pos).ToCharArray();
             int counter = 0;
             foreach (char c in current)
             {
                 // Only template positions that still hold 'X' are filled from current. An 'X'
                 // inside replace is therefore also taken from current.
-                if (counter < origValue.Length && origValue[counter] == 'X')
-                    origValue[counter] = c;
+                if (counter < template.Length && template[counter] == 'X')
+                    template[counter] = c;
                 counter = counter + 1;
             }
 
-            return new String(origValue);
+            return new String(template);
         }
 
         /// <summary>
@@ -1330,8 +1326,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         /// </summary>
         private string fillOrderNumber(string tokenValue, int pos)
         {
-            string orderNumber = "";
-            orderNumber = orderNumber.PadLeft(17, 'X');
+            string orderNumber = new string('X', 17);
             orderNumber = replaceOrderNumber(orderNumber, tokenValue, pos);
             return orderNumber;
         }
@@ -1348,8 +1343,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             int selected = -1;
             if (searchItem.Length == 1)
             {
-                char[] searchChar = searchItem.ToCharArray();
-                selected = searchChar[0] - 64;
+                selected = searchItem[0] - 64;
             }
             return selected;
         }
@@ -1365,19 +1359,19 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             if (searchItem.Length == 2)
             {
                 if (searchItem.Equals("FI"))
-                    selected = 1;
+                    selected = (int)DisplayLanguageEnum.FI;
                 else if (searchItem.Equals("SE"))
-                    selected = 2;
+                    selected = (int)DisplayLanguageEnum.SE;
                 else if (searchItem.Equals("DE"))
-                    selected = 3;
+                    selected = (int)DisplayLanguageEnum.DE;
                 else if (searchItem.Equals("ES"))
-                    selected = 4;
+                    selected = (int)DisplayLanguageEnum.ES;
                 else if (searchItem.Equals("FR"))
-                    selected = 5;
+                    selected = (int)DisplayLanguageEnum.FR;
                 else if (searchItem.Equals("PT"))
-                    selected = 6;
+                    selected = (int)DisplayLanguageEnum.PT;
                 else if (searchItem.Equals("PL"))
-                    selected = 7;
+                    selected = (int)DisplayLanguageEnum.PL;
             }
             return selected;
         }
@@ -1391,18 +1385,16 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         /// </summary>
         private string replaceOrderNumber(string ordernumber, string replace, int pos)
         {
-            int len = 0;
             int count = 0;
 
             // The buffer holds 256 characters, so ordernumber must not be longer than that.
             char[] complete = new char[256];
             complete[0] = '\0';
 
-            len = replace.Length + pos;
+            int len = replace.Length + pos;
             if (ordernumber.Length >= len)
             {
                 char[] origValue = ordernumber.ToCharArray();
-                count = 0;
                 for (; count < ordernumber.Length; count++)
                 {
                     if (count == pos)
@@ -1513,9 +1505,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                     // the check for this index runs against that text.
                     tokenValue = splitOrderNumber(oNumber, i);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    ex = ex;
                 }
                 switch (i)
                 {
@@ -1635,50 +1626,49 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
                 }
             }
-            bool doCompatibilityCheck = false;
-            string optional6 = "";
-            string tokenSoftwareVersion = "";
-            int tokenVersionIndex = -1;
+            bool typeMismatch = false;
+            string tokenTypeOfHardware = "";
+            string tokenIEDType = "";
+            int tokenIEDTypeIndex = -1;
 
-            bool softwareApplication = false;
+            bool sensorType = false;
             try
             {
-                optional6 = splitOrderNumber(oNumber, 2);
+                tokenTypeOfHardware = splitOrderNumber(oNumber, 2);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex = ex;
             }
             try
             {
-                tokenSoftwareVersion = splitOrderNumber(oNumber, 6);
+                tokenIEDType = splitOrderNumber(oNumber, 6);
 
-                if (optional6 == "S")
-                    softwareApplication = true;
+                if (tokenTypeOfHardware == "S")
+                    sensorType = true;
 
                 // This numbering matches REXType. B0n gives n (B02 gives 2). M0n gives n + 2 (M01
                 // gives 3). H with a letter other than S gives its two digits + 3, with 40 taken
                 // off above 40 (H02 gives 5, H09 gives 12, H50 gives 53 - 40 = 13). H with S gives
                 // its last digit + 14, and only below H08 (H01 gives 15, H07 gives 21). Anything
                 // else leaves -1, and so does a digit that fails int.Parse.
-                if (tokenSoftwareVersion.Length == 3)
-                    if (tokenSoftwareVersion.StartsWith("B0"))
-                        tokenVersionIndex = int.Parse(tokenSoftwareVersion.Substring(2, 1));
-                    else if (tokenSoftwareVersion.StartsWith("M0"))
-                        tokenVersionIndex = int.Parse(tokenSoftwareVersion.Substring(2, 1)) + 2;
+                if (tokenIEDType.Length == 3)
+                    if (tokenIEDType.StartsWith("B0"))
+                        tokenIEDTypeIndex = int.Parse(tokenIEDType.Substring(2, 1));
+                    else if (tokenIEDType.StartsWith("M0"))
+                        tokenIEDTypeIndex = int.Parse(tokenIEDType.Substring(2, 1)) + 2;
                     else
-                        if (!softwareApplication && tokenSoftwareVersion.StartsWith("H"))
+                        if (!sensorType && tokenIEDType.StartsWith("H"))
                     {
-                        tokenVersionIndex = int.Parse(tokenSoftwareVersion.Substring(1, 2)) + 2 + 2 - 1;
-                        if (tokenVersionIndex > 40)
-                            tokenVersionIndex = tokenVersionIndex - 40;
+                        tokenIEDTypeIndex = int.Parse(tokenIEDType.Substring(1, 2)) + 2 + 2 - 1;
+                        if (tokenIEDTypeIndex > 40)
+                            tokenIEDTypeIndex = tokenIEDTypeIndex - 40;
                     }
                     else
-                            if (softwareApplication && tokenSoftwareVersion.StartsWith("H") && (int.Parse(tokenSoftwareVersion.Substring(1, 2)) < 8))
+                            if (sensorType && tokenIEDType.StartsWith("H") && (int.Parse(tokenIEDType.Substring(1, 2)) < 8))
                         {
-                            tokenVersionIndex = int.Parse(tokenSoftwareVersion.Substring(2, 1)) + 2 + 2 + 10;
-                            if (tokenVersionIndex > 40)
-                                tokenVersionIndex = tokenVersionIndex - 40;
+                            tokenIEDTypeIndex = int.Parse(tokenIEDType.Substring(2, 1)) + 2 + 2 + 10;
+                            if (tokenIEDTypeIndex > 40)
+                                tokenIEDTypeIndex = tokenIEDTypeIndex - 40;
                         }
             }
             catch
@@ -1687,27 +1677,27 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // Each position-7 letter admits only its own REXType range. B admits 1-2 (B01, B02). M
             // admits 3-4. H admits 5-14 (H02 to H51). S admits 15-21 (H01 to H07). So H01 passes
             // only with S, and H08, H09, H50 and H51 pass only with H.
-            if (optional6.Equals("B"))
+            if (tokenTypeOfHardware.Equals("B"))
             {
-                if (tokenVersionIndex > 2 || tokenVersionIndex < 0)
-                    doCompatibilityCheck = true;
+                if (tokenIEDTypeIndex > (int)REXType.REX521_Basic_B02 || tokenIEDTypeIndex < 0)
+                    typeMismatch = true;
             }
-            else if (optional6.Equals("M"))
+            else if (tokenTypeOfHardware.Equals("M"))
             {
-                if (tokenVersionIndex != (int)REXType.REX521_Medium_M01 && tokenVersionIndex != (int)REXType.REX521_Medium_M02)
-                    doCompatibilityCheck = true;
+                if (tokenIEDTypeIndex != (int)REXType.REX521_Medium_M01 && tokenIEDTypeIndex != (int)REXType.REX521_Medium_M02)
+                    typeMismatch = true;
             }
-            else if (optional6.Equals("H"))
+            else if (tokenTypeOfHardware.Equals("H"))
             {
-                if (tokenVersionIndex < (int)REXType.REX521_High_H02 || tokenVersionIndex > (int)REXType.REX521_High_H51)
-                    doCompatibilityCheck = true;
+                if (tokenIEDTypeIndex < (int)REXType.REX521_High_H02 || tokenIEDTypeIndex > (int)REXType.REX521_High_H51)
+                    typeMismatch = true;
             }
-            else if (optional6.Equals("S"))
+            else if (tokenTypeOfHardware.Equals("S"))
             {
-                if (tokenVersionIndex < (int)REXType.REX521_High_Sensor_H01 || tokenVersionIndex > (int)REXType.REX521_High_Sensor_H07)
-                    doCompatibilityCheck = true;
+                if (tokenIEDTypeIndex < (int)REXType.REX521_High_Sensor_H01 || tokenIEDTypeIndex > (int)REXType.REX521_High_Sensor_H07)
+                    typeMismatch = true;
             }
-            if (doCompatibilityCheck)
+            if (typeMismatch)
             {
                 // The message object is constructed, not thrown, and the method reports failure
                 // through its return value.
@@ -2223,7 +2213,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string parameterPath = "";
             try
             {
-                path = nso.Kernel.GetObjectTypeDescriptorInstance(GetParentIEDNso(nso).PCMObjectType.Name).GetType().Assembly.Location.ToString();
+                path = nso.Kernel.GetObjectTypeDescriptorInstance(GetParentIEDNso(nso).PCMObjectType.Name).GetType().Assembly.Location;
                 path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
 
                 parameterPath = Path.Combine(path, "Parameters");
@@ -2292,8 +2282,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
         private string GetConPackRootDirectory()
         {
-            string psRootPath = "";
-            psRootPath = Path.GetDirectoryName(this.GetType().Assembly.Location);
+            string psRootPath = Path.GetDirectoryName(this.GetType().Assembly.Location);
             // The assembly folder is normally the root. When that folder sits directly under a
             // folder named PCMFrame, in any case, the folder above PCMFrame is used.
             if (string.Compare(Directory.GetParent(psRootPath).Name, "PCMFrame", true) == 0)
@@ -2352,13 +2341,11 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     new PCMToolException(resourceManager.GetString("invalidProperties"));
                 }
-                string parameterXMLPath = "";
-                string resourcePath = "";
 
                 // Files are named FunctionID_FunctionRevision, so "ABC" and "1" give ABC_1.xml and
                 // ABC_1.resources.
-                parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
-                resourcePath = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
+                string parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
+                string resourcePath = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
 
                 // Falls back to the EN folder when the user's language lacks this function's
                 // resources, reporting it as a parameter error.
@@ -2458,11 +2445,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     new PCMToolException(resourceManager.GetString("invalidProperties"));
                 }
-                string parameterXMLPath = "";
-                string resourcePath = "";
 
-                parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
-                resourcePath = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
+                string parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
+                string resourcePath = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
 
                 if (!File.Exists(Path.Combine(resourcePath, functionID + "_" + functionRevision + ".resources")))
                 {
@@ -2527,12 +2512,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         {
             // A new wizard is created on every call and kept in otw until Dispose.
             otw = new ObjectTypeWizardREX.ObjectTypeWizardMain();
-            return (DRAVEVIO.PCM.PCMConfigurationWizard.IPCMConfigurationWizard)otw;
+            return otw;
         }
 
         private void StartWizard(IPCMNavigatorStructureObject nso)
         {
-            configWizard = new PCMConfigurationWizard.PCMConfigurationWizard((IPCMNavigatorStructureObject)nso);
+            configWizard = new PCMConfigurationWizard.PCMConfigurationWizard(nso);
             configWizard.EnableNextButton = Crownwood.DotNetMagic.Controls.Status.Disable; // by default it's disabled
             configWizard.MinimizeBox = false;
             configWizard.MaximizeBox = false;
@@ -2595,7 +2580,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         public PCMDocumentVerbCollection GetDocumentVerbs(IPCMNavigatorStructureObject nso)
         {
             PCMDocumentVerbCollection tempPCMVerbCollection = new PCMDocumentVerbCollection();
-            string rootPath = "";
             string languageStandardPath = "Documents";
             string defaultLanguagePath = "Documents";
             string guideName = "";
@@ -2606,7 +2590,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string[] tempSplitNames = null;
 
 
-            rootPath = Path.GetDirectoryName(this.GetType().Assembly.Location);
+            string rootPath = Path.GetDirectoryName(this.GetType().Assembly.Location);
 
             tempSplitNames = rootPath.Split(chararr);
             if (tempSplitNames.Length > 0)
@@ -2648,8 +2632,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // File.Exists("") is false, so no user guide verb is added when nothing matched.
             if (File.Exists(guideName))
             {
-                PCMDocumentVerb tempPCMVerbTci1 = new PCMDocumentVerb(resourceManager.GetString("userGuide"), guideName);
-                tempPCMVerbCollection.Add(tempPCMVerbTci1);
+                PCMDocumentVerb userGuideVerb = new PCMDocumentVerb(resourceManager.GetString("userGuide"), guideName);
+                tempPCMVerbCollection.Add(userGuideVerb);
             }
             try
             {
@@ -2747,12 +2731,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // Enable or disable hardware revision properties
             if (dso.HasProperty("IEDType"))
             {
-                string revision = dso.GetPropertyValue("IEDType").ToString().ToUpper();
+                string iedTypeName = dso.GetPropertyValue("IEDType").ToString().ToUpper();
                 foreach (PropertySpec ps in ((PropertyBag)dso.GetPropertyTable()).Properties)
                 {
                     if (ps.Name.Length > 7 && ps.Name.ToUpper().Substring(0, 8) == "REVISION")
                     {
-                        if (revision == ps.Name.ToUpper().Substring(8))
+                        if (iedTypeName == ps.Name.ToUpper().Substring(8))
                         {
                             SetBrowsableAttribute(ps, true);
                         }
@@ -2801,7 +2785,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 // Cleared when reading the function properties throws; the method then returns
                 // null.
                 bool FunctionCorrect = true;
-                FunctionCorrect = true;
                 try
                 {
                     if (nso.Dso.HasProperty("FunctionID", "DRAVEVIOParameterDataPropertyTable"))
@@ -2894,19 +2877,17 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // Reads Communication\Language Support\<xx>\<standard>\<xx>_<standard>.txt under the
             // package root, where xx is the first two letters of the culture name. It falls back
             // to en\IEC\en_IEC.txt.
-            string connPackRootPath = "";
             Hashtable eventDescriptions = new Hashtable();
             CultureInfo currentCulture = culture;
             string currentStandard = standard;
 
-            connPackRootPath = GetConPackRootDirectory();
+            string connPackRootPath = GetConPackRootDirectory();
             if (connPackRootPath != "")
             {
 
-                string langStandardPath = "";
                 // A culture name shorter than two letters, such as the invariant culture's, throws
                 // here, outside the try.
-                langStandardPath = Path.Combine(Path.Combine(Path.Combine(Path.Combine(connPackRootPath, "Communication"), "Language Support"),
+                string langStandardPath = Path.Combine(Path.Combine(Path.Combine(Path.Combine(connPackRootPath, "Communication"), "Language Support"),
                     currentCulture.Name.Substring(0, 2)), currentStandard);
 
                 langStandardPath = Path.Combine(langStandardPath, currentCulture.Name.Substring(0, 2) + "_" + currentStandard + ".txt");
@@ -2993,17 +2974,15 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // Merges every file in Parameters\Language Support\<xx>\<standard> as a .resources
             // file. Any other kind of file in that folder makes the reader throw. It falls back to
             // en\IEC when the folder is missing.
-            string connPackRootPath = "";
             Hashtable parameterDescriptions = new Hashtable();
             CultureInfo currentCulture = culture;
             string currentStandard = standard;
 
-            connPackRootPath = GetConPackRootDirectory();
+            string connPackRootPath = GetConPackRootDirectory();
             if (connPackRootPath != "")
             {
 
-                string langStandardPath = "";
-                langStandardPath = Path.Combine(Path.Combine(Path.Combine(Path.Combine(connPackRootPath, "Parameters"), "Language Support"),
+                string langStandardPath = Path.Combine(Path.Combine(Path.Combine(Path.Combine(connPackRootPath, "Parameters"), "Language Support"),
                     currentCulture.Name.Substring(0, 2)), currentStandard);
 
                 if (!Directory.Exists(langStandardPath))
@@ -3066,21 +3045,16 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // Each subfolder of Parameters\Language Support becomes a specific culture, so "de"
             // gives de-DE. A folder name that is not a culture throws, wrapped, and a missing
             // Language Support folder throws too.
-            string connPackRootPath = "";
             ArrayList supportedCultures = new ArrayList();
 
-            connPackRootPath = GetConPackRootDirectory();
+            string connPackRootPath = GetConPackRootDirectory();
             if (connPackRootPath != "")
             {
 
-                string langStandardPath = "";
-                langStandardPath = Path.Combine(Path.Combine(connPackRootPath, "Parameters"), "Language Support");
+                string langStandardPath = Path.Combine(Path.Combine(connPackRootPath, "Parameters"), "Language Support");
                 if (Directory.Exists(langStandardPath))
                 {
-                    string tempName;
-                    char[] splitArray;
-                    String s = Path.DirectorySeparatorChar.ToString();
-                    splitArray = s.ToCharArray();
+                    char[] splitArray = new char[] { Path.DirectorySeparatorChar };
                     string[] tempSplitNames = null;
                     try
                     {
@@ -3115,7 +3089,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         {
             // Returns the menu built without resources, and passes the resource folder back
             // through paramResDir. Other object types get null, not an exception.
-            ArrayList parameters = new ArrayList();
             XmlDocument paraDoc = new XmlDocument();
             string functionID = "";
             string functionRevision = "";
@@ -3124,7 +3097,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             if (nso.Dso.DataStructureObjectType == DataStructureObjectType.LogicalNode)
             {
                 bool FunctionCorrect = true;
-                FunctionCorrect = true;
                 try
                 {
                     if (nso.Dso.HasProperty("FunctionID", "DRAVEVIOParameterDataPropertyTable"))
@@ -3136,9 +3108,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     FunctionCorrect = false;
                 }
-                string parameterXMLPath = "";
 
-                parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
+                string parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
                 paramResDir = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
 
                 // This fallback checks for the function's file, as GetParameters does, not for the
@@ -3201,7 +3172,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             if (nso.Dso.DataStructureObjectType == DataStructureObjectType.LogicalNode)
             {
                 bool FunctionCorrect = true;
-                FunctionCorrect = true;
                 try
                 {
                     if (nso.Dso.HasProperty("FunctionID", "DRAVEVIOParameterDataPropertyTable"))
@@ -3213,9 +3183,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 {
                     FunctionCorrect = false;
                 }
-                string parameterXMLPath = "";
 
-                parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
+                string parameterXMLPath = Path.Combine(GetDescriptionFileDirectory(nso), functionID + "_" + functionRevision + ".xml");
                 paramResDir = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
 
                 if (!File.Exists(Path.Combine(paramResDir, functionID + "_" + functionRevision + ".resources")))
@@ -3280,7 +3249,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             if (nso.Dso.DataStructureObjectType == DataStructureObjectType.LogicalNode)
             {
                 bool FunctionCorrect = true;
-                FunctionCorrect = true;
                 try
                 {
                     if (nso.Dso.HasProperty("FunctionID", "DRAVEVIOParameterDataPropertyTable"))
