@@ -748,27 +748,23 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                         //change name to MEVO3AREXH or MEVO3AREXHS
                         if (iedType.ToUpper().IndexOf("SENSOR") > -1)
                         {
-                            string newStr = str;
-                            int orgIndex = 0;
                             // Replace is case-sensitive and acts on the whole path. For example,
                             // ...\MEVO3A_E.xml becomes ...\MEVO3AREXHS_E.xml.
-                            newStr = str.Replace("MEVO3A", "MEVO3AREXHS");
+                            string newStr = str.Replace("MEVO3A", "MEVO3AREXHS");
 
                             // IndexOf and Remove both act on the first equal entry, so inserting
                             // at orgIndex puts the new name exactly where the old one was.
-                            orgIndex = functions.IndexOf(str);
+                            int orgIndex = functions.IndexOf(str);
                             functions.Remove(str);
                             functions.Insert(orgIndex, newStr);
                         }
                         else
                         {
-                            string newStr = str;
-                            int orgIndex = 0;
                             // For a non-sensor type, ...\MEVO3A_E.xml becomes
                             // ...\MEVO3AREXH_E.xml.
-                            newStr = newStr.Replace("MEVO3A", "MEVO3AREXH");
+                            string newStr = str.Replace("MEVO3A", "MEVO3AREXH");
 
-                            orgIndex = functions.IndexOf(str);
+                            int orgIndex = functions.IndexOf(str);
                             functions.Remove(str);
                             functions.Insert(orgIndex, newStr);
 
@@ -777,14 +773,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                     else if (Path.GetFileNameWithoutExtension(str).ToUpper().StartsWith("MEVO3B"))
                     {
                         //change name to MEVO3BREX
-                        string newStr = str;
-                        int orgIndex = 0;
                         // For example, ...\MEVO3B_C.xml becomes ...\MEVO3BREX_C.xml. Only
                         // revisions E to G with slot 44 in the preconf, namely H08, H09 and H50's
                         // list when available, produce this entry.
-                        newStr = newStr.Replace("MEVO3B", "MEVO3BREX");
+                        string newStr = str.Replace("MEVO3B", "MEVO3BREX");
 
-                        orgIndex = functions.IndexOf(str);
+                        int orgIndex = functions.IndexOf(str);
                         functions.Remove(str);
                         functions.Insert(orgIndex, newStr);
                     }

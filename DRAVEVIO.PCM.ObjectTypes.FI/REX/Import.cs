@@ -81,14 +81,13 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
       // wizard, generate a .cid and import that.
       ArrayList functionblocks = new ArrayList();
       ArrayList paramDescripts = new ArrayList();
-			string protocol = "";
 
 			openDlg.Title = resourceManager.GetString("import");
 			openDlg.RestoreDirectory = true;
 			openDlg.FilterIndex = 0;
 			openDlg.DefaultExt = "ar";
 
-			protocol = GetProtocol(nso);
+			string protocol = GetProtocol(nso);
 
       try
       {
@@ -117,10 +116,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 
 					if (Path.GetExtension(openDlg.FileName).ToUpper().Equals(".CID"))
 					{
-						string ied = "";
 						// The IED name comes from the first IED element. An empty result makes
 						// ImportFile cancel.
-						ied = GetIEDNameFromSCL(openDlg.FileName);
+						string ied = GetIEDNameFromSCL(openDlg.FileName);
 						ImportFile(nso, ied, openDlg.FileName);
 						return;
 					}
@@ -164,7 +162,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
         paramDescriptionPath = Path.Combine(GetConPackRootDirectory(), PATH_PARAMETER_DESCRIPTION);
       else
       {
-        PCMToolException myEx = new PCMToolException(resourceManager.GetString("noFunctions"));
+        new PCMToolException(resourceManager.GetString("noFunctions"));
         return;
       }
     
@@ -172,7 +170,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 			// whether the import continues.
 			wiz = new ImportWiz(protocol,iedType,iedRevision, showWizard, resourceManager);
 
-      if (showWizard == true)
+      if (showWizard)
       {
         wiz.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
         wiz.ShowDialog();
@@ -272,11 +270,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 				paramDescripts = new ArrayList();
 
 			string funcListsPath = Path.Combine(GetConPackRootDirectory(), PATH_SYSTEMFUNCTION_DESCRIPTION);
-			string funcListFile = "";
 
 			// File name is "REX521" + iedType + "_" + iedRevision + ".txt". For type "X" and
 			// revision "Y" it is "REX521X_Y.txt".
-			funcListFile = Path.Combine(funcListsPath, "REX521" + iedType + "_" + iedRevision + ".txt");
+			string funcListFile = Path.Combine(funcListsPath, "REX521" + iedType + "_" + iedRevision + ".txt");
 			    
 
 			if (File.Exists(funcListFile))
@@ -301,7 +298,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 			ArrayList existingFuncBlocks = new ArrayList();
 			string unknown = "";
 			string faulty = "";
-			string unixFile = "";
 
 			foreach (string funcBlock in funcBlocks)
 			{
@@ -311,27 +307,26 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
         }
 				else
 				{
-          unixFile = "";
-          unixFile = Path.GetFileNameWithoutExtension(funcBlock); 
+          string blockName = Path.GetFileNameWithoutExtension(funcBlock); 
 					// The block file is missing, so its name minus the last character is used as a
 					// search pattern in the same folder. A hit means another variant of the block
 					// exists and it counts as faulty; no hit counts it as unknown. For "ABC_D.xml"
 					// the pattern is "*ABC_*". The folder must exist, or GetFiles throws out of
 					// this method.
-					if (Directory.GetFiles(Directory.GetParent(funcBlock).FullName, "*" + unixFile.Remove(unixFile.Length - 1, 1) + "*").Length > 0)
+					if (Directory.GetFiles(Directory.GetParent(funcBlock).FullName, "*" + blockName.Remove(blockName.Length - 1, 1) + "*").Length > 0)
 					{
 						
 						if (faulty.Length != 0)
 							faulty += ", ";
 
-            faulty += unixFile;
+            faulty += blockName;
 					}
 					else
 					{
 						if (unknown.Length != 0)
 							unknown += ", ";
 
-						unknown += unixFile;
+						unknown += blockName;
 					}
 				}
 			}
@@ -452,14 +447,14 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 							{
                 try
                 {
-                  PCMToolMessage msg = new PCMToolMessage( "Trying to use XML defined SLD.", Category.General );
+                  new PCMToolMessage( "Trying to use XML defined SLD.", Category.General );
 
                   // The mapping is looked up by IED type "REX521_" plus the last three characters
                   // of iedType. A false result also comes back when any single element failed, so
                   // a partly filled decoder is discarded and the binary file is tried instead.
-                  if (InitializeDecoder(ref navObj, ref blockDec, bestSource, "REX521_" + iedType.Substring(iedType.Length-3,3)) == false)
+                  if (!InitializeDecoder(ref navObj, ref blockDec, bestSource, "REX521_" + iedType.Substring(iedType.Length-3,3)))
                   {
-                    PCMToolMessage msg2 = new PCMToolMessage( "Initialize decoder falsed. Using binaries.", Category.General );
+                    new PCMToolMessage( "Initialize decoder falsed. Using binaries.", Category.General );
                     // If no binary file matches, blockDec stays null and the SCL file is generated
                     // without a single-line diagram.
                     blockDec = null;
@@ -488,12 +483,12 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                   }
                   else
                   {
-                    PCMToolMessage msg3 = new PCMToolMessage("Initialize decoder succeeded.", Category.General); 
+                    new PCMToolMessage("Initialize decoder succeeded.", Category.General); 
                   }
                 }
                 catch
                 {
-                  PCMToolMessage msg = new PCMToolMessage("Initialize SLD decoder failed and using binaries failed.", Category.General);
+                  new PCMToolMessage("Initialize SLD decoder failed and using binaries failed.", Category.General);
                 }
 							}
 							try   //Passing blockDec() to sclgen can fail. Then we need to repeat it with blockDec in null and without version.
@@ -502,7 +497,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 							}
 							catch
 							{
-                PCMToolMessage msg = new PCMToolMessage( "SLD decoder failed in SCL file generation. Trying without decoder.", Category.General );
+                new PCMToolMessage( "SLD decoder failed in SCL file generation. Trying without decoder.", Category.General );
 								xmlDoc = sclGen.CreateSCLFile(existingFuncBlocksArray, new string[0], "HeaderID", navObj.Caption, "REX521_" + iedType, "", "", navObj.PCMObjectType.Name, false, false, SCL_VERSION, GetSupportedSCLShemaVersion());	
 							}
 							finally
@@ -648,9 +643,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 
             sclImportOptions = myAssembly.CreateInstance("DRAVEVIO.PCM.SCLHandlerCommon.SCLImportOptions", true, BindingFlags.Default, null, args, null, null);
 
-            object m_sclHandlerTool = nso.Kernel.GetToolDescriptorInstance("SCLHandler");
+            object sclHandlerTool = nso.Kernel.GetToolDescriptorInstance("SCLHandler");
 
-            if ( m_sclHandlerTool == null )
+            if ( sclHandlerTool == null )
             {
               MessageBox.Show( resourceManager.GetString( "operationWasCanceled" ) + "\n\n" + resourceManager.GetString( "sclHandlerNotFound" ), resourceManager.GetString( "import" ), MessageBoxButtons.OK, MessageBoxIcon.Error );
               return false;
@@ -661,15 +656,14 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
               Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
 
               {
-                Type type = m_sclHandlerTool.GetType();
+                Type type = sclHandlerTool.GetType();
                 string methodName = "ImportSCL";
                 BindingFlags flags = BindingFlags.InvokeMethod;
-                object m_target = m_sclHandlerTool;
                 object[] args2 = new object[3];
                 args2[0] = nso;
                 args2[1] = sclFileName;
                 args2[2] = sclImportOptions;
-                type.InvokeMember(methodName, flags, null, m_target, args2);
+                type.InvokeMember(methodName, flags, null, sclHandlerTool, args2);
               }
             }
             catch (Exception myException)
@@ -689,7 +683,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
           }
 
 
-					if (usedSpecialImport == false)
+					if (!usedSpecialImport)
 					{
 						IPCMSCLHandler sclHandler = (IPCMSCLHandler)nso.Kernel.GetToolDescriptorInstance("SCLHandler");
 
@@ -754,9 +748,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
     private REXType GetREXType(string rType)
     {  
       // Exact, case-sensitive match against the enum names. Anything else yields REX521_Basic_B01.
-      Type rexTypeEnum = typeof(REXType);
-
-      foreach(REXType rexType in Enum.GetValues(rexTypeEnum))
+      foreach(REXType rexType in Enum.GetValues(typeof(REXType)))
         if(rexType.ToString() == rType)
           return rexType;
 
@@ -771,15 +763,11 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 		/// </summary>
 		private void SetRevision(IPCMNavigatorStructureObject nso, string conf, string revision)
 		{
-			Type rexTypeEnum;
-
 			foreach (PropertySpec ps in nso.Dso.GetPropertyTable().Properties)
 			{
 				if (ps.Name.Length > 14 && ps.Name.ToUpper().Substring(0, 8) == "REVISION" && conf.ToUpper() == ps.Name.ToUpper().Substring(8))
 				{
-					rexTypeEnum = typeof(Revision);
-				
-					foreach (Revision rexRevision in Enum.GetValues(rexTypeEnum))
+					foreach (Revision rexRevision in Enum.GetValues(typeof(Revision)))
 					{
 						if (rexRevision.ToString().Equals(revision))
 						{
@@ -905,12 +893,11 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
       {
         IPCMUserManagement ums = (IPCMUserManagement)nso.Kernel.GetToolDescriptorInstance("UMS");
 
-        Type ums2 = ums.GetType();
+        Type umsType = ums.GetType();
 
-        if (ums2.GetMethod("UseIEC") != null)
+        if (umsType.GetMethod("UseIEC") != null)
         {
-          BindingFlags _UMSCorrespondingFlags = BindingFlags.Default | BindingFlags.InvokeMethod | BindingFlags.Instance;
-          useIEC = (bool)(ums2.InvokeMember("UseIEC", _UMSCorrespondingFlags, null, ums, null));
+          useIEC = (bool)umsType.InvokeMember("UseIEC", BindingFlags.Default | BindingFlags.InvokeMethod | BindingFlags.Instance, null, ums, null);
         }
         else
         {
@@ -922,7 +909,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
       {
       }
 
-      if (useIEC == false)
+      if (!useIEC)
         return "ANSI";
 
       return "IEC";
@@ -943,9 +930,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
 			// "NAME-R" with R a single character, and the first line that does not ends the list.
 			// For "ABC-D" the path "<path>\ABC_D.xml" is appended. The header line itself sets
 			// ready only after it has been processed, so it is never parsed as an entry.
-			string funcDescFile = "";
-
-			funcDescFile = funcListFile;
+			string funcDescFile = funcListFile;
 
 			// Falls back to the first *.bin file in the same folder only when the file is missing
 			// and the extension is not ".txt". With no such file the method throws.
@@ -1160,9 +1145,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
     /// </summary>
     private string GetConPackRootDirectory()
     {
-      string path = "";
-
-      path = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
+      string path = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
 
       if (string.Compare(System.IO.Directory.GetParent(path).Name, "PCMFrame", true) == 0)
         path = System.IO.Directory.GetParent(path).Parent.FullName;
@@ -1175,8 +1158,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
     /// </summary>
     private string GetSupportedSCLShemaVersion()
     {
-      string path = "";
-      path = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
+      string path = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
 
 			if (string.Compare(System.IO.Directory.GetParent(path).Name, "PCMFrame", true) == 0)
 				return "2003";
@@ -1237,7 +1219,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
           if (node.NodeType != XmlNodeType.Comment && node.NodeType != XmlNodeType.Whitespace)
           {
             nodes.Add(node);
-            names.Add(mgr.GetString(node.Attributes["name"].Value.ToString()));
+            names.Add(mgr.GetString(node.Attributes["name"].Value));
           }
 
         // Choosing is offered only in the protection structure and only with more than one
@@ -1354,7 +1336,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 catch
                 {
                   succeeded = false;
-                  PCMToolMessage msg = new PCMToolMessage("Adding new decoder object failed.", Category.General);
+                  new PCMToolMessage("Adding new decoder object failed.", Category.General);
                   //Nothing to do
                 }
               }
@@ -1394,7 +1376,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 catch
                 {
                   succeeded = false;
-                  PCMToolMessage msg = new PCMToolMessage("Adding new decoder busbar failed.", Category.General);
+                  new PCMToolMessage("Adding new decoder busbar failed.", Category.General);
                   //Nothing to do
                 }
               }
@@ -1409,18 +1391,18 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
             ushort py = 0;
             Direction dir = Direction.UP;
 
-            foreach (XmlNode Triangles in main.ChildNodes)
-              if(Triangles.NodeType != XmlNodeType.Comment && Triangles.NodeType != XmlNodeType.Whitespace)
+            foreach (XmlNode triangleNode in main.ChildNodes)
+              if(triangleNode.NodeType != XmlNodeType.Comment && triangleNode.NodeType != XmlNodeType.Whitespace)
               {
                 try
                 {
-                  if (String.Compare(Triangles.Attributes["direction"].Value, "UP", true) == 0)
+                  if (String.Compare(triangleNode.Attributes["direction"].Value, "UP", true) == 0)
                     dir = Direction.UP;
-                  else if (String.Compare(Triangles.Attributes["direction"].Value, "DOWN", true) == 0)
+                  else if (String.Compare(triangleNode.Attributes["direction"].Value, "DOWN", true) == 0)
                     dir = Direction.DOWN;
-                  else if (String.Compare(Triangles.Attributes["direction"].Value, "LEFT", true) == 0)
+                  else if (String.Compare(triangleNode.Attributes["direction"].Value, "LEFT", true) == 0)
                     dir = Direction.LEFT;
-                  else if (String.Compare(Triangles.Attributes["direction"].Value, "RIGHT", true) == 0)
+                  else if (String.Compare(triangleNode.Attributes["direction"].Value, "RIGHT", true) == 0)
                     dir = Direction.RIGHT;
 
                 }
@@ -1428,7 +1410,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 {
                 }
 
-                foreach (XmlNode child in Triangles.ChildNodes)
+                foreach (XmlNode child in triangleNode.ChildNodes)
                   if (child.NodeType != XmlNodeType.Comment && child.NodeType != XmlNodeType.Whitespace)
                     if (String.Compare(child.LocalName, "ConnectivityNodes", true) == 0)
                     {
@@ -1483,7 +1465,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 catch
                 {
                   succeeded = false;
-                  PCMToolMessage msg = new PCMToolMessage("Adding new decoder triangle object failed.", Category.General);
+                  new PCMToolMessage("Adding new decoder triangle object failed.", Category.General);
                   //Nothing to do
                 }
               }
@@ -1496,18 +1478,18 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
             ushort py = 0;
             Direction dir = Direction.UP;
   
-            foreach (XmlNode Grounds in main.ChildNodes)
-              if (Grounds.NodeType != XmlNodeType.Comment && Grounds.NodeType != XmlNodeType.Whitespace)
+            foreach (XmlNode groundNode in main.ChildNodes)
+              if (groundNode.NodeType != XmlNodeType.Comment && groundNode.NodeType != XmlNodeType.Whitespace)
               {
                 try
                 {
-                  if (String.Compare(Grounds.Attributes["direction"].Value, "UP", true) == 0)
+                  if (String.Compare(groundNode.Attributes["direction"].Value, "UP", true) == 0)
                     dir = Direction.UP;
-                  else if (String.Compare(Grounds.Attributes["direction"].Value, "DOWN", true) == 0)
+                  else if (String.Compare(groundNode.Attributes["direction"].Value, "DOWN", true) == 0)
                     dir = Direction.DOWN;
-                  else if (String.Compare(Grounds.Attributes["direction"].Value, "LEFT", true) == 0)
+                  else if (String.Compare(groundNode.Attributes["direction"].Value, "LEFT", true) == 0)
                     dir = Direction.LEFT;
-                  else if (String.Compare(Grounds.Attributes["direction"].Value, "RIGHT", true) == 0)
+                  else if (String.Compare(groundNode.Attributes["direction"].Value, "RIGHT", true) == 0)
                     dir = Direction.RIGHT;
 
                 }
@@ -1515,7 +1497,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 {
                 }
                 
-                foreach (XmlNode child in Grounds.ChildNodes)
+                foreach (XmlNode child in groundNode.ChildNodes)
                   if (child.NodeType != XmlNodeType.Comment && child.NodeType != XmlNodeType.Whitespace)
                     if (String.Compare(child.LocalName, "ConnectivityNodes", true) == 0)
                     {
@@ -1570,7 +1552,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REX
                 catch
                 {
                   succeeded = false;
-                  PCMToolMessage msg = new PCMToolMessage("Adding new decoder ground object failed.", Category.General);
+                  new PCMToolMessage("Adding new decoder ground object failed.", Category.General);
                   //Nothing to do
                 }
               }
