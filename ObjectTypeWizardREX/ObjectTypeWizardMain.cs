@@ -196,8 +196,7 @@ namespace ObjectTypeWizardREX
         #region constructor, destrustor
 		public ObjectTypeWizardMain()
 		{
-            string wizPath = "";
-            wizPath = Path.GetDirectoryName( Assembly.GetCallingAssembly().Location );
+            string wizPath = Path.GetDirectoryName( Assembly.GetCallingAssembly().Location );
 
             // When the calling assembly sits in a PCMFrame folder, the package path moves up two
             // levels.
@@ -1361,7 +1360,6 @@ namespace ObjectTypeWizardREX
             sIED = "REX521_" + GetTypeOfHardware(typeOfHardware) + "_" + ((ComboBox)sender).SelectedItem.ToString();
 
             string revision              = RevisionCombo.Text;
-            string typeOfHardwareCombo         = TypeOfHardwareCombo.Text;
             string powerSupply           = PowerSupplyCombo.Text;
             string opticalConnector      = OpticalConnectorCombo.Text;
             string rearCommunication     = RearCommunicationCombo.Text;
@@ -1393,20 +1391,20 @@ namespace ObjectTypeWizardREX
 
 			try
 			{
-                string[] bc = new string[0];
-                wizardXML.ReadValues(sIED, "Revision", out bc);
+                string[] listedRevisions;
+                wizardXML.ReadValues(sIED, "Revision", out listedRevisions);
                 
 				int i = 0 ;
-				for(i=0; i <bc.Length; i++)
+				for(i=0; i <listedRevisions.Length; i++)
 				{
-                    if (revision == bc[i])
+                    if (revision == listedRevisions[i])
                         break;
 				}
 
 				// When the earlier revision is not listed for the new IED, the last listed
 				// revision is used; an empty list makes the index -1 and the catch skips it.
-				if(i>=bc.Length )
-					Revision_TextBox.Text = bc[bc.Length-1];
+				if(i>=listedRevisions.Length )
+					Revision_TextBox.Text = listedRevisions[listedRevisions.Length-1];
 				else
 					Revision_TextBox.Text = revision;
 			}
@@ -1497,12 +1495,11 @@ namespace ObjectTypeWizardREX
                 // the combo is tried in turn.
                 while (!done && i <= ConfigurationNameCombo.Items.Count)
                 {
-                    string[] bc = new string[0];
-                    wizardXML.ReadValues(ied_name, "Revision", out bc);
-                    int j = 0;
-                    for (j = 0; j < bc.Length; j++)
+                    string[] listedRevisions;
+                    wizardXML.ReadValues(ied_name, "Revision", out listedRevisions);
+                    for (int j = 0; j < listedRevisions.Length; j++)
                     {
-                        if (RevisionCombo.Text == bc[j])
+                        if (RevisionCombo.Text == listedRevisions[j])
                         {
                             done = true;
                             break;
@@ -1529,12 +1526,10 @@ namespace ObjectTypeWizardREX
 
         private void TypeOfHardwareCombo_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            bool valid = false;
-
 			orderNumber.TypeOfHardware	= ((ComboBox) sender).SelectedIndex;
 			TypeOfHardwareTextBox.Text   = orderNumber.GetTypeOfHardware();
 			FunctionalityLevelInfoLabel.Text   = asTypeOfHardwareDescriptions[((ComboBox) sender).SelectedIndex];
-            valid = CheckFieldValidity(OrderNumber.FieldType.TypeOfHardware, TypeOfHardwareCombo.Text);
+            bool valid = CheckFieldValidity(OrderNumber.FieldType.TypeOfHardware, TypeOfHardwareCombo.Text);
 			
             if(valid)
             {
@@ -1898,8 +1893,7 @@ namespace ObjectTypeWizardREX
 
         private void OrderNumberSelection_Enter(object sender, System.EventArgs e)
         {
-            Size sz = new Size(650, 580);
-            ((WizardPage)sender).FindForm().Size = sz;
+            ((WizardPage)sender).FindForm().Size = new Size(650, 580);
             // The online path clears and disables every field once and waits for Scan; the offline
             // path fills fields from the object only on first entry but re-enables them on every
             // entry.
@@ -1999,8 +1993,7 @@ namespace ObjectTypeWizardREX
             parentWizard.ShowNextButton = Status.Yes;
             parentWizard.ShowFinishButton = Status.No;
             parentWizard.AssignDefaultButton = true;
-            Size sz = new Size(430, 460);
-            ((WizardPage)sender).FindForm().Size = sz;
+            ((WizardPage)sender).FindForm().Size = new Size(430, 460);
             SetWizardRelayImage();
         }
 
@@ -2011,8 +2004,7 @@ namespace ObjectTypeWizardREX
             parentWizard.ShowNextButton = Status.Yes;
             parentWizard.ShowFinishButton = Status.No;
             parentWizard.AssignDefaultButton = true;
-            Size sz = new Size(430, 460);
-            ((WizardPage)sender).FindForm().Size = sz;
+            ((WizardPage)sender).FindForm().Size = new Size(430, 460);
         }
 
         private void ImportARFile_Enter(object sender, System.EventArgs e)
@@ -2053,8 +2045,7 @@ namespace ObjectTypeWizardREX
                 new PCMToolMessage(resourceManager.GetString("unsupportedVersion") + ": " + iedType + " " + orderRevision, Category.INFO, "", nso.Caption);
 
 
-            Size sz = new Size(430, 460);
-            ((WizardPage)sender).FindForm().Size = sz;
+            ((WizardPage)sender).FindForm().Size = new Size(430, 460);
 
             if (GetProtocol(nso).StartsWith("IEC61850") && onlinePathSelected)
             {
@@ -2109,10 +2100,10 @@ namespace ObjectTypeWizardREX
             communicationWrapper.StartParameterReadJob(desc, ParameterJobControl.Silent);
             // WaitOne returns false on timeout; true means one of the job event handlers set the
             // event.
-            bool returnValue = mre.WaitOne(60000, false);
+            bool signalled = mre.WaitOne(60000, false);
             communicationWrapper.RetryCount = 1;
             communicationWrapper.RetryDelay = 1;
-            if (returnValue)
+            if (signalled)
             {
                 switch (jobStatus)
                 {
@@ -2129,8 +2120,7 @@ namespace ObjectTypeWizardREX
 
                         try
                         {
-                            string tempIEDString = jobDesc[0].Value.ToString().Trim();
-                            sIED = tempIEDString;
+                            sIED = jobDesc[0].Value.ToString().Trim();
                             // Only REX521 is accepted; any other identification ends the session
                             // and leaves the fields unchanged.
                             if (sIED != "REX521")
@@ -2189,11 +2179,11 @@ namespace ObjectTypeWizardREX
                 communicationWrapper.RetryCount = 20;
                 communicationWrapper.RetryDelay = 3000;
                 communicationWrapper.StartParameterReadJob(desc, ParameterJobControl.Silent);
-                returnValue = mre.WaitOne(60000, false);
+                signalled = mre.WaitOne(60000, false);
                 communicationWrapper.RetryCount = 1;
                 communicationWrapper.RetryDelay = 1;
 
-                if (returnValue)
+                if (signalled)
                 {
                     switch (jobStatus)
                     {
@@ -2249,7 +2239,7 @@ namespace ObjectTypeWizardREX
 
         private void ReadIEDConfigurationType()
         {
-            bool temporary = false;
+            bool isIEC61850 = false;
 
             string fileLocation = "";
 
@@ -2267,10 +2257,10 @@ namespace ObjectTypeWizardREX
             {
                 // Only IEC61850 protocols take the FTP download and SCL import path; for any other
                 // protocol this method does nothing.
-                temporary = true;
+                isIEC61850 = true;
             }
             
-            if (temporary)
+            if (isIEC61850)
             {
                 if (nso.Kernel != null && nso.Kernel.DebugModeEnabled)
                     SetDebugMode(true);
@@ -2313,12 +2303,12 @@ namespace ObjectTypeWizardREX
                 {
                     // If the default credentials fail, the password dialog repeats until a login
                     // works or the user cancels; on cancel the sockets are cleaned up.
-                    bool done = true;
+                    bool retry = true;
                     PasswordDialog dialog = new PasswordDialog();
                     dialog.StartPosition = FormStartPosition.CenterParent;
-                    while (done)
+                    while (retry)
                     {
-                        done = false;
+                        retry = false;
                         dialog.ShowDialog();
                         if (dialog.DialogResult == DialogResult.OK)
                         {
@@ -2330,13 +2320,13 @@ namespace ObjectTypeWizardREX
                             {
                                 // The message shows the first login failure's text, not the text
                                 // of the retry that just failed.
-                                MessageBox.Show((Form)dialog, resourceManager.GetString("loginFailed") + "\n" + e.Message, resourceManager.GetString("readConf"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                                done = true;
+                                MessageBox.Show(dialog, resourceManager.GetString("loginFailed") + "\n" + e.Message, resourceManager.GetString("readConf"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                retry = true;
                             }
                         }
                         else
                         {
-                            MessageBox.Show((Form)dialog, resourceManager.GetString("loginFailed") + "\n" + e.Message, resourceManager.GetString("readConf"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(dialog, resourceManager.GetString("loginFailed") + "\n" + e.Message, resourceManager.GetString("readConf"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             this.Cleanup();
                             return;
                         }
@@ -2579,20 +2569,20 @@ namespace ObjectTypeWizardREX
 						{
 							// "Revision" is 8 characters, so "RevisionREX521_High_H01" gives
 							// "REX521_High_H01".
-							string temp = ps[i].Name.Substring(8, ps[i].Name.Length - 8);
-							asIEDTypes.Add(temp);
-							string [] temp2 = temp.Split('_');
+							string iedType = ps[i].Name.Substring(8, ps[i].Name.Length - 8);
+							asIEDTypes.Add(iedType);
+							string [] typeParts = iedType.Split('_');
 							// Three parts such as REX521_High_H01 keep the name in [2]; four parts
 							// such as REX521_High_Sensor_H01 keep it in [3].
-							if(temp2.Length == 3)
+							if(typeParts.Length == 3)
 							{
-								if(!asConfNames.Contains(temp2[2])) 
-									asConfNames.Add(temp2[2]);
+								if(!asConfNames.Contains(typeParts[2])) 
+									asConfNames.Add(typeParts[2]);
 							}
 							else
 							{
-								if(!asConfNames.Contains(temp2[3])) 
-									asConfNames.Add(temp2[3]);
+								if(!asConfNames.Contains(typeParts[3])) 
+									asConfNames.Add(typeParts[3]);
 							}
 						}
 					}
@@ -2798,10 +2788,7 @@ namespace ObjectTypeWizardREX
             wizardXML = new WizardXML();
 
             // Splitting on the directory separator and dropping the last two parts gives the path two levels up.
-            string s = @"\";
-            Char[] cs = s.ToCharArray();
-            string[] pathParts = null;
-            pathParts = this.ConnectivityPackagePath.Split(Path.DirectorySeparatorChar);
+            string[] pathParts = this.ConnectivityPackagePath.Split(Path.DirectorySeparatorChar);
 
             if (pathParts.Length > 0)
                 this.ConPackRootPath = string.Join(@"\", pathParts, 0, pathParts.Length - 2);
@@ -3189,10 +3176,7 @@ namespace ObjectTypeWizardREX
 
         private void SetDRAVEVIOLogo()
         {
-            string s = @"\";
-            Char[] cs = s.ToCharArray();
-            string[] pathParts = null;
-            pathParts = this.ConnectivityPackagePath.Split(cs);
+            string[] pathParts = this.ConnectivityPackagePath.Split('\\');
 
             string rootPath = "";
             if (pathParts.Length > 0)
@@ -3288,26 +3272,26 @@ namespace ObjectTypeWizardREX
 				}
 			}
 
-			string[] temp = sIED.Split('_');
+			string[] keyParts = sIED.Split('_');
 
-			string temp2 = "";
+			string configurationName = "";
 
 			// The key is split the same way: a three-part key has the name last, while High_Sensor
 			// adds a fourth part.
-			if(temp.Length == 3)
+			if(keyParts.Length == 3)
 			{
-				temp2 = temp[2];
+				configurationName = keyParts[2];
 			}
 			else
 			{				
-				temp2 = temp[3];
+				configurationName = keyParts[3];
 			}
 
 			if(ConfigurationNameCombo.Items.Count==asConfNames.Count)
 			{
 				for(int i= 0; i<asConfNames.Count; i++)
 				{
-					if(temp2==(string) asConfNames[i])
+					if(configurationName==(string) asConfNames[i])
 						ConfigurationNameCombo.SelectedIndex = i;
 				}
 			}
@@ -3334,22 +3318,22 @@ namespace ObjectTypeWizardREX
 				o = nso.Dso.GetPropertyValue("OrderNumber");
 				if(o!=null)
 				{
-					string	s = o.ToString();
+					string	storedOrderNumber = o.ToString();
 					// The stored order number starts with "REX521"; the rest is converted into the
 					// eight list indexes used below.
-					if(s.Length>"REX521".Length)
+					if(storedOrderNumber.Length>"REX521".Length)
 					{
-						int [] i;
-						orderNumber.GetComboSelectFromString(s.Remove(0, "REX521".Length), out i);
+						int [] comboSelect;
+						orderNumber.GetComboSelectFromString(storedOrderNumber.Remove(0, "REX521".Length), out comboSelect);
 
-						Revision_TextBox.Text					= asRevisions[i[0]];
-						TypeOfHardwareTextBox.Text				= asTypeOfHardwares[i[1]];
-						PowerSupplyTextBox.Text					= asPowerSupplies[i[2]];
-						OpticalConnectorTextBox.Text		    = asOpticalConnectors[i[3]];
-						RearCommunicationTextBox.Text	        = asRearCommunications[i[4]];
-						ConfigurationNameTextBox.Text			= asConfNames[i[5]].ToString();
-						ConfigurationRevisionTextBox.Text		= asConfigurationRevisions[i[6]];
-						DisplayLanguageTextBox.Text				= asDisplayLanguages[i[7]];
+						Revision_TextBox.Text					= asRevisions[comboSelect[0]];
+						TypeOfHardwareTextBox.Text				= asTypeOfHardwares[comboSelect[1]];
+						PowerSupplyTextBox.Text					= asPowerSupplies[comboSelect[2]];
+						OpticalConnectorTextBox.Text		    = asOpticalConnectors[comboSelect[3]];
+						RearCommunicationTextBox.Text	        = asRearCommunications[comboSelect[4]];
+						ConfigurationNameTextBox.Text			= asConfNames[comboSelect[5]].ToString();
+						ConfigurationRevisionTextBox.Text		= asConfigurationRevisions[comboSelect[6]];
+						DisplayLanguageTextBox.Text				= asDisplayLanguages[comboSelect[7]];
 					}
 				}
 			}
@@ -3369,9 +3353,9 @@ namespace ObjectTypeWizardREX
 			
 			// The GUID, kernel and structure type are saved first because a failed import may
 			// leave nso stale, and the object is found again by GUID.
-			Guid g	= nso.GuidValue;
-			IPCMKernel k	= nso.Kernel;
-			DataStructureType d = nso.StructureType;
+			Guid guid	= nso.GuidValue;
+			IPCMKernel kernel	= nso.Kernel;
+			DataStructureType structureType = nso.StructureType;
 			
 			if(nso.StructureType==DataStructureType.AS)
 			{
@@ -3394,7 +3378,7 @@ namespace ObjectTypeWizardREX
 				}
 				catch
 				{
-					nso	= k.Navigator.GetStructure(d).GetObject(g);
+					nso	= kernel.Navigator.GetStructure(structureType).GetObject(guid);
 					new PCMToolMessage(resourceManager.GetString("errorImporting"), Category.ERROR);
 					returnValue = false;
 				}
@@ -3461,12 +3445,11 @@ namespace ObjectTypeWizardREX
 						// The working directory is set to the application base before import,
 						// which the handler may rely on for relative paths.
 						Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-						Type objecctType = oSCLHandler.GetType();
-						objecctType.InvokeMember("ImportSCL", BindingFlags.InvokeMethod, null, oSCLHandler, new object[] {nso, sclFileName, oSCLImportOptions} );
+						oSCLHandler.GetType().InvokeMember("ImportSCL", BindingFlags.InvokeMethod, null, oSCLHandler, new object[] {nso, sclFileName, oSCLImportOptions} );
 					}
 					catch
 					{
-						nso	= k.Navigator.GetStructure(d).GetObject(g);
+						nso	= kernel.Navigator.GetStructure(structureType).GetObject(guid);
 						new PCMToolMessage(resourceManager.GetString("errorImporting"), Category.ERROR);
 						return false;
 					}
@@ -3493,7 +3476,7 @@ namespace ObjectTypeWizardREX
 					}
 					catch
 					{
-						nso	= k.Navigator.GetStructure(d).GetObject(g);
+						nso	= kernel.Navigator.GetStructure(structureType).GetObject(guid);
 						new PCMToolMessage(resourceManager.GetString("errorImporting"), Category.ERROR);
 						returnValue = false;
 					}
@@ -3503,7 +3486,7 @@ namespace ObjectTypeWizardREX
 						
 			// The object is looked up again by GUID after any import, since the old reference may
 			// have been replaced.
-			nso	= k.Navigator.GetStructure(d).GetObject(g);
+			nso	= kernel.Navigator.GetStructure(structureType).GetObject(guid);
 			
 			if(returnValue)
 			{
@@ -3511,8 +3494,7 @@ namespace ObjectTypeWizardREX
                 {
                     if (nso.Dso.HasProperty("SCLIedType"))
                     {
-                        object value = null;
-                        value = nso.Dso.GetPropertyValue("SCLIedType");
+                        object value = nso.Dso.GetPropertyValue("SCLIedType");
                     
                         try
                         {
@@ -3681,8 +3663,7 @@ namespace ObjectTypeWizardREX
 
         private void FTPDownload(string remFileName, string locFile, bool resume)
         {
-            string saveFileName = "";
-            saveFileName = locFile;
+            string saveFileName = locFile;
 
             // Binary mode is set before the data socket is opened so the configuration file
             // arrives byte for byte.
