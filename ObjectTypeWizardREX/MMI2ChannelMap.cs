@@ -9,24 +9,24 @@ namespace ObjectTypeWizardREX
 	/// </summary>
 	public class MMI2ChannelMap
 	{
-		private Hashtable ht;
+		private Hashtable channelBlocks;
 
 		public MMI2ChannelMap()
 		{
-			ht = new Hashtable();
+			channelBlocks = new Hashtable();
 		}
 
 		public void ProcessChannelMapFile(string filePath, string sIED, string sVersion)
 		{
 			ChannelXMLParser cxmlParser = new ChannelXMLParser();
 			cxmlParser.ProcessXML(filePath);
-			cxmlParser.ReadChannelMappings(sIED, sVersion, ref ht);
+			cxmlParser.ReadChannelMappings(sIED, sVersion, ref channelBlocks);
 		}
 
 		public void GetChannelBlockMapping(ushort channel, out string[] channelList)
 		{
 			// Returns null when the channel has no entry; the cast does not throw on null.
-			channelList = (string[])ht[channel];
+			channelList = (string[])channelBlocks[channel];
 		}
 		
 		public void GetChannelBlockMappings(ushort[] channel, out string[] channelList)
@@ -35,7 +35,7 @@ namespace ObjectTypeWizardREX
 			foreach(ushort chnum in channel)
 			{
 				// A channel missing from the table gives null here and adds no blocks.
-				string[] chlist = (string[])ht[chnum];
+				string[] chlist = (string[])channelBlocks[chnum];
 				if (chlist == null)
 					continue;
 				for (int ii = 0; ii < chlist.Length; ii ++)

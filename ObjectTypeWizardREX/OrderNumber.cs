@@ -93,10 +93,10 @@ namespace ObjectTypeWizardREX
 
 			if(typedString.Length >= 3)
 			{
-				for (int startcode = 0 ; startcode < asPowerSupplies.Count ; startcode++)
+				for (int supply = 0 ; supply < asPowerSupplies.Count ; supply++)
 				{
-					if (typedString.Substring(2,1) == asPowerSupplies[startcode].ToString())
-						comboSelect[2] = startcode;
+					if (typedString.Substring(2,1) == asPowerSupplies[supply].ToString())
+						comboSelect[2] = supply;
 				}
 			}
 
@@ -250,15 +250,15 @@ namespace ObjectTypeWizardREX
 			asDisplayLanguages.Clear();
 			asConfigurationRevisions.Clear();
 
-			asIEDTypes.AddRange((ICollection)_asIEDTypes);
-			asOpticalConnectors.AddRange((ICollection)_asOpticalConnectors);
-			asTypeOfHarwares.AddRange((ICollection)_asTypeOfHarwares);
-			asRevisions.AddRange((ICollection)_asRevisions);
-			asPowerSupplies.AddRange((ICollection)_asPowerSupplies);
-			asConfigurationNames.AddRange((ICollection)_asConfigurationNames);
-			asRearCommunications.AddRange((ICollection)_asRearCommunications);
-			asDisplayLanguages.AddRange((ICollection)_asDisplayLanguages);
-			asConfigurationRevisions.AddRange((ICollection)_asConfigurationRevisions);
+			asIEDTypes.AddRange(_asIEDTypes);
+			asOpticalConnectors.AddRange(_asOpticalConnectors);
+			asTypeOfHarwares.AddRange(_asTypeOfHarwares);
+			asRevisions.AddRange(_asRevisions);
+			asPowerSupplies.AddRange(_asPowerSupplies);
+			asConfigurationNames.AddRange(_asConfigurationNames);
+			asRearCommunications.AddRange(_asRearCommunications);
+			asDisplayLanguages.AddRange(_asDisplayLanguages);
+			asConfigurationRevisions.AddRange(_asConfigurationRevisions);
 
 		}
 

@@ -16,10 +16,10 @@ namespace ObjectTypeWizardREX
 
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
-            bool m_isPasteEvent = (m.Msg == 0x0302);  //Windows Message WM_PASTE
+            bool isPasteEvent = (m.Msg == 0x0302);  //Windows Message WM_PASTE
             // With no subscriber the field is null and the paste falls through to the normal
             // handling.
-            if (m_isPasteEvent && onPasteEvent != null)
+            if (isPasteEvent && onPasteEvent != null)
             {
                 onPasteEvent();
                 // Returning before base.WndProc drops the default paste, so the listener alone

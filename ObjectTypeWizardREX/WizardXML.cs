@@ -57,8 +57,7 @@ namespace ObjectTypeWizardREX
 		public void MakeXPathQuery(string sXPath, out string[] asStrings)
 		{
 			XPathNodeIterator nodeItr = m_XMLNavigator.Select(sXPath);
-			int nNodeCount = nodeItr.Count;
-			if (nNodeCount != 0)
+			if (nodeItr.Count != 0)
 			{
 				asStrings = new string[nodeItr.Count];
 				while(nodeItr.MoveNext())
@@ -77,8 +76,7 @@ namespace ObjectTypeWizardREX
 		public void MakeXPathQuery(string sXPath, out string sString)
 		{
 			XPathNodeIterator nodeItr = m_XMLNavigator.Select(sXPath);
-			int nNodeCount = nodeItr.Count;
-			if (nNodeCount != 0)
+			if (nodeItr.Count != 0)
 			{
 				// Only the first matching node is used; with no match the result is an empty
 				// string, never null.
