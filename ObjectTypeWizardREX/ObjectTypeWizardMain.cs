@@ -3712,8 +3712,10 @@ namespace ObjectTypeWizardREX
             this.SendFTPCommand("RETR " + remFileName);
 
             // 125 and 150 both mean the data transfer is starting; the final 226 or 250 is read
-            // after the data socket closes.
-            if (retValue != 150 && retValue != 125)
+            // after the data socket closes, unless it came in the same read as the start, since
+            // ReadFTPLine keeps only the last line of a read.
+            bool transferEnded = retValue == 226 || retValue == 250;
+            if (retValue != 150 && retValue != 125 && !transferEnded)
             {
                 throw new IOException(reply.Substring(4));
             }
@@ -3740,7 +3742,7 @@ namespace ObjectTypeWizardREX
                 if (debug) nso.Kernel.Navigator.OutputWindow.AddPane().OutputText("Data socket closed");
             }
 
-            this.ReadFTPReply();
+            if (!transferEnded) this.ReadFTPReply();
 
             if (retValue != 226 && retValue != 250)
             {

@@ -105,10 +105,11 @@ namespace REX521.Tests
 		[InlineData("220-Gateway\n220-of the relay\n220 ready", "331 password", "230-Welcome\n230 logged in", "227 Entering Passive Mode (127,0,0,1,{0},{1}).", "")]
 		[InlineData("220 ready", "331 password", "230 logged in", "227 Entering Passive Mode (127, 0, 0, 1, {0}, {1}).", "Reading the configuration from the gateway failed.")]
 		[InlineData("220 ready", "530 Not logged in", "230 logged in", "", "Login to the gateway failed.|Login to the gateway failed.")]
-		public void FTP_replies_multi_line_PASV_and_refused_login(string greeting, string user, string pass, string pasv, string messages)
+		[InlineData("220 ready", "331 password", "230 logged in", "227 Entering Passive Mode (127,0,0,1,{0},{1}).", "", true)]
+		public void FTP_replies_multi_line_PASV_refused_login_and_transfer_replies_in_one_read(string greeting, string user, string pass, string pasv, string messages, bool transferRepliesInOneWrite = false)
 		{
 			HostFixture host = new HostFixture(protocol: "IEC61850");
-			ScriptedGateway gateway = new ScriptedGateway(greeting, new Dictionary<string, string> { { "USER", user }, { "PASS", pass }, { "PASV", pasv } });
+			ScriptedGateway gateway = new ScriptedGateway(greeting, new Dictionary<string, string> { { "USER", user }, { "PASS", pass }, { "PASV", pasv } }, transferRepliesInOneWrite);
 			try
 			{
 				Assert.Equal(messages, ReadConfiguration(host.Ied, new[] { "gateway", "other" }));
@@ -122,20 +123,22 @@ namespace REX521.Tests
 
 		/// <summary>
 		/// One FTP session on 127.0.0.1:21: the greeting, then each command's reply from the script (the
-		/// lines of a reply sent one by one, "200 ok" for others); PASV opens a data port that RETR sends Content on.
+		/// lines of a reply sent one by one, "200 ok" for others); PASV opens a data port that RETR sends Content on,
+		/// its start and end replies in one write after the data when transferRepliesInOneWrite, as a client reading late gets them.
 		/// </summary>
 		private class ScriptedGateway : TcpListener
 		{
 			public const string Content = "<SCL/>";
+			private const string TransferReplies = "125 open\r\n226 sent\r\n";
 
-			public ScriptedGateway(string greeting, Dictionary<string, string> replies) : base(IPAddress.Loopback, 21)
+			public ScriptedGateway(string greeting, Dictionary<string, string> replies, bool transferRepliesInOneWrite) : base(IPAddress.Loopback, 21)
 			{
 				Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 				Start();
-				new Thread(() => Serve(greeting, replies)) { IsBackground = true }.Start();
+				new Thread(() => Serve(greeting, replies, transferRepliesInOneWrite)) { IsBackground = true }.Start();
 			}
 
-			private void Serve(string greeting, Dictionary<string, string> replies)
+			private void Serve(string greeting, Dictionary<string, string> replies, bool transferRepliesInOneWrite)
 			{
 				try
 				{
@@ -156,10 +159,14 @@ namespace REX521.Tests
 							}
 							else if (command == "RETR")
 							{
-								Send(stream, "150 sending");
+								if (!transferRepliesInOneWrite)
+									Send(stream, "150 sending");
 								using (TcpClient connection = data.AcceptTcpClient())
 									connection.GetStream().Write(Encoding.ASCII.GetBytes(Content), 0, Content.Length);
-								Send(stream, "226 sent");
+								if (transferRepliesInOneWrite)
+									stream.Write(Encoding.ASCII.GetBytes(TransferReplies), 0, TransferReplies.Length);
+								else
+									Send(stream, "226 sent");
 							}
 							else
 								Send(stream, replies.ContainsKey(command) ? replies[command] : "200 ok");
